@@ -1,0 +1,92 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+
+namespace MovieCut.Controls.Forms
+{
+    /// <summary>
+    /// Interaction logic for ImageOverlayWindow.xaml
+    /// </summary>
+    public partial class ImageOverlayWindow : Window
+    {
+        #region Public static variables
+
+        /// <summary>
+        /// Set by each constructor call, so it refers to the most recently created dialog, not
+        /// necessarily one still open.
+        /// </summary>
+        public static ImageOverlayWindow Handle;
+        public static Button OverlayButton;
+        #endregion Public static variables
+
+        #region Constructors
+
+        /// <summary>
+        /// Previous overlay settings from C are shown only when C.IsImageOverlaySet; otherwise the
+        /// path text and all panels keep their XAML defaults.
+        /// </summary>
+        public ImageOverlayWindow(ref Button overlayBtn)
+        {
+
+            InitializeComponent();
+            Owner = MainWindow.Handle as Window;
+            Handle = this;
+            OverlayButton = overlayBtn;
+            if (C.IsImageOverlaySet)
+            {
+                // The whitespace test already rejects null and empty, so a path of only spaces
+                // leaves the text block as it was.
+                if (!string.IsNullOrEmpty(C.OverlayImagePath) && !string.IsNullOrWhiteSpace(C.OverlayImagePath))
+                {
+                    OverlayImagePathTextBlock.Text = C.OverlayImagePath;
+                }
+                // A position with no case here highlights no panel; all five stay white.
+                switch (C.ImgOverlayPosition)
+                {
+                    case C.ImageOverlayPosition.TopLeft:
+                        SelectPositionPanel("TopLeftPanel");
+                        break;
+                    case C.ImageOverlayPosition.TopRight:
+                        SelectPositionPanel("TopRightPanel");
+                        break;
+                    case C.ImageOverlayPosition.Middle:
+                        SelectPositionPanel("MiddlePanel");
+                        break;
+                    case C.ImageOverlayPosition.BottomLeft:
+                        SelectPositionPanel("BottomLeftPanel");
+                        break;
+                    case C.ImageOverlayPosition.BottomRight:
+                        SelectPositionPanel("BottomRightPanel");
+                        break;
+                }
+            }
+        }
+
+        #endregion Constructors
+
+        /// <summary>
+        /// Names must match the x:Name values in the XAML, since matching is by name string,
+        /// case-sensitive. Unknown names turn every panel white.
+        /// </summary>
+        private void SelectPositionPanel(string panelName)
+        {
+            foreach (var child in PositioningPanel.Children)
+            {
+                // Only StackPanel children are recoloured; any other child of PositioningPanel is
+                // skipped.
+                var panel = child as StackPanel;
+                if (panel != null)
+                {
+                    if (panel.Name.Equals(panelName))
+                    {
+                        panel.Background = Brushes.Black;
+                    }
+                    else
+                    {
+                        panel.Background = Brushes.White;
+                    }
+                }
+            }
+        }
+    }
+}
