@@ -126,7 +126,7 @@ namespace MovieCut.Controls
 
                         MainView.ProgressStateBlock.Visibility = Visibility.Visible;
                         
-                        MainView.ProgressStateBlock.Text = AbSettings.Language.Instance.JoiningVideo;
+                        MainView.ProgressStateBlock.Text = MovieCut.Utils.Language.Instance.JoiningVideo;
                     }
                     catch (Exception ex)
                     {

@@ -1775,6 +1775,22 @@ namespace MovieCut.Utils
             set;
         }
 
+        [GermanAttribute("Die Seriennummer ist ungültig")]
+        [DefaultValue("The serial number is not valid")]
+        public String WrongSerial
+        {
+            get;
+            set;
+        }
+
+        [GermanAttribute("Keine Verbindung zum Aktivierungsserver")]
+        [DefaultValue("No connection to the activation server")]
+        public String NoConnection
+        {
+            get;
+            set;
+        }
+
         public string GetBuyLink()
         {
             try

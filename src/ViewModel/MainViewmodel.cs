@@ -55,6 +55,7 @@ namespace MovieCut.ViewModel
 
             //Provide the global handler!
             MainHandler.VlcMovieCutter = _vlcMovieCutter;
+            _vlcMovieCutter.GetVideoPlayer().PlayerStopped += Events_PlayerStopped;
 
             //Get the player's hosting adress!
             Host = host;

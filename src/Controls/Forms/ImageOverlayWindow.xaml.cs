@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using MovieCut.ViewModel;
 
 namespace MovieCut.Controls.Forms
 {
@@ -63,6 +64,40 @@ namespace MovieCut.Controls.Forms
         }
 
         #endregion Constructors
+
+        private void OnBrowse(object sender, RoutedEventArgs e)
+        {
+            var dlg = new System.Windows.Forms.OpenFileDialog { Filter = "Image files|*.png;*.jpg;*.jpeg;*.bmp;*.gif" };
+            if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            {
+                OverlayViewmodel.SelectedImagePath = dlg.FileName;
+                OverlayImagePathTextBlock.Text = dlg.FileName;
+            }
+        }
+
+        private void OnPickPosition(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            var panel = e.Source as StackPanel;
+            if (panel != null)
+            {
+                OverlayViewmodel.SelectedPosition = (C.ImageOverlayPosition)System.Enum.Parse(typeof(C.ImageOverlayPosition), panel.Name.Replace("Panel", ""));
+                SelectPositionPanel(panel.Name);
+            }
+        }
+
+        private void OnConfirm(object sender, RoutedEventArgs e)
+        {
+            if (OverlayViewmodel.ConfirmOverlay())
+            {
+                MainViewmodel.ChangeOverlayButtonCaption(false);
+                Close();
+            }
+        }
+
+        private void OnCancel(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
 
         /// <summary>
         /// Names must match the x:Name values in the XAML, since matching is by name string,

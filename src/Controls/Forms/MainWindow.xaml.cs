@@ -14,12 +14,10 @@ using AbSettingsKeeper;
 using MovieCut.Utils;
 using AbGui;
 using AbWpfRegistration;
-using MovieCut.Managers;
 using Application = System.Windows.Application;
 using Control = System.Windows.Controls.Control;
 using Point = System.Windows.Point;
 using MovieCut.Controls.Elements;
-using AbBugReporter;
 
 
 namespace MovieCut.Controls.Forms

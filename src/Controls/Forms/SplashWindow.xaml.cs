@@ -1,7 +1,6 @@
 using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
-using AbCommons.Other;
 
 namespace MovieCut.Controls.Forms
 {

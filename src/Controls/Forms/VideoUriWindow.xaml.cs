@@ -90,7 +90,7 @@ namespace MovieCut.Controls.Forms
                 if (C.Instance.RestartApp)
                 {
                     MessageBoxResult result =
-                        MessageBox.Show(AbSettings.Language.Instance.RestartAppMessage, AbSettings.Language.Instance.RestartAppHint,
+                        MessageBox.Show(MovieCut.Utils.Language.Instance.RestartAppMessage, MovieCut.Utils.Language.Instance.RestartAppHint,
                                         MessageBoxButton.OK);
 
                     if (result == MessageBoxResult.OK)

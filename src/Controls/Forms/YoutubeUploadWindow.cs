@@ -102,7 +102,7 @@ namespace MovieCut.Controls.Forms
                 // A null path makes FileInfo throw. The catch then logs, and the window closes
                 // with no copy or restart prompt.
                 FileInfo info = new FileInfo(_fileToUpload);
-                MessageBoxResult result = MessageBox.Show(Language.Instance.CopyFile, Language.Instance.CopyFileHint, MessageBoxButton.YesNo);
+                MessageBoxResult result = MessageBox.Show(Utils.Language.Instance.CopyFile, Utils.Language.Instance.CopyFileHint, MessageBoxButton.YesNo);
                 if (result == MessageBoxResult.Yes)
                 {
                     System.Windows.Forms.FolderBrowserDialog folderBrowserDialog =
@@ -119,7 +119,7 @@ namespace MovieCut.Controls.Forms
                             // An existing target is overwritten only after the user confirms.
                             if (File.Exists(targetPath))
                             {
-                                MessageBoxResult result2 = MessageBox.Show(Language.Instance.FileExists, Language.Instance.FileExistsHint, MessageBoxButton.YesNo);
+                                MessageBoxResult result2 = MessageBox.Show(Utils.Language.Instance.FileExists, Utils.Language.Instance.FileExistsHint, MessageBoxButton.YesNo);
                                 // Declining returns early and skips the restart prompt, but the
                                 // finally block still closes the window and resets settings.
                                 if (result2 == MessageBoxResult.Yes)
@@ -139,7 +139,7 @@ namespace MovieCut.Controls.Forms
                         }
                     }
 
-                    MessageBoxResult result3 = MessageBox.Show(Language.Instance.RestartAppMessage, Language.Instance.RestartAppHint, MessageBoxButton.OK);
+                    MessageBoxResult result3 = MessageBox.Show(Utils.Language.Instance.RestartAppMessage, Utils.Language.Instance.RestartAppHint, MessageBoxButton.OK);
                     if (result3 == MessageBoxResult.OK)
                     {
                         // The current file is stored under "StartupArgs" before the new instance
@@ -151,7 +151,7 @@ namespace MovieCut.Controls.Forms
                 }
                 else
                 {
-                    MessageBoxResult result3 = MessageBox.Show(Language.Instance.RestartAppMessage, Language.Instance.RestartAppHint, MessageBoxButton.OK);
+                    MessageBoxResult result3 = MessageBox.Show(Utils.Language.Instance.RestartAppMessage, Utils.Language.Instance.RestartAppHint, MessageBoxButton.OK);
                     if (result3 == MessageBoxResult.OK)
                     {
                         AbSettings.G.Sk.SetEntry("StartupArgs", MainHandler._currentFile);
@@ -294,6 +294,8 @@ namespace MovieCut.Controls.Forms
             delegate
             {
                 MainView.ProgressStateBlock.Visibility = Visibility.Collapsed;
+                if (e.Error == null) new VideoUriWindow(youtubeUploader.VideoUri).Show();
+                else AbSettings.G.log("Upload failed! " + e.Error);
             }));
         }
 
@@ -310,8 +312,8 @@ namespace MovieCut.Controls.Forms
             delegate
             {
                 MainView.ProgressStateBlock.Visibility = Visibility.Visible;
-                MainView.ProgressStateBlock.Text = Language.Instance.LoadStatusYoutubeUpload;
-                MainView.ProgressPercentageText.Text = Language.Instance.LoadStatusYoutubeUpload;
+                MainView.ProgressStateBlock.Text = Utils.Language.Instance.LoadStatusYoutubeUpload;
+                MainView.ProgressPercentageText.Text = Utils.Language.Instance.LoadStatusYoutubeUpload;
                 MainView.ProgressBarPanel.Visibility = Visibility.Visible;
             }));
 

@@ -1,0 +1,190 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Forms.Integration;
+using System.Windows.Input;
+using System.Windows.Shapes;
+using AbSettings;
+using MovieCut.ViewModel;
+
+namespace MovieCut.Controls
+{
+    /// <summary>
+    /// The main editor view. Its named elements are handed out as statics, so the view model,
+    /// MainHandler and the windows reach them without a reference to the view.
+    /// </summary>
+    public partial class MainView : UserControl
+    {
+        public static WindowsFormsHost VideoPlayerHost;
+        public static MediaElement AudioPlayer;
+        public static StackPanel AudioRecordPanel;
+        public static StackPanel AudioTracePanel;
+        public static StackPanel ProgressBarPanel;
+        public static StackPanel VolumeChangerPanel;
+        public static StackPanel VideoAudioStackPanel;
+        public static StackPanel ThumbnailsPanel;
+        public static Line Indicator;
+        public static Line IndicatorEnd;
+        public static TextBlock IndicatorBeginTime;
+        public static TextBlock IndicatorEndTime;
+        public static TextBlock RuntimeView;
+        public static TextBlock VideoDurationBlock;
+        public static TextBlock ProgressStateBlock;
+        public static TextBlock ProgressPercentageText;
+        public static ProgressBar ProcessProgress;
+        public static Canvas ProgressCanvas;
+        public static Canvas SelectedRangeCanvas;
+        public static Canvas TimelineCanvas;
+        public static Button RemoveButton;
+        public static Button UploadButton;
+        public static Image StartFrame;
+        public static Image MuteImage;
+        public static Slider VolumeChanger;
+
+        /// <summary>
+        /// The selection, in seconds of the source.
+        /// </summary>
+        public static TimeSpan StartPosition;
+        public static TimeSpan EndPosition;
+        public static TimeSpan SelectedDuration;
+        public static double _selectionWidthInCoordinates;
+        public static bool _shutOff;
+        /// <summary>
+        /// The source's duration in seconds.
+        /// </summary>
+        public static double realVideoDuration;
+
+        private double _selectionStartX = -1;
+
+        public MainView()
+        {
+            InitializeComponent();
+
+            VideoPlayerHost = PlayerHost;
+            AudioPlayer = AudioPlayerElement;
+            AudioRecordPanel = AudioRecordStack;
+            AudioTracePanel = AudioTraceStack;
+            ProgressBarPanel = ProgressPanel;
+            VolumeChangerPanel = VolumePanel;
+            VideoAudioStackPanel = TimelinePanel;
+            ThumbnailsPanel = ThumbnailStrip;
+            Indicator = IndicatorLine;
+            IndicatorEnd = IndicatorEndLine;
+            IndicatorBeginTime = BeginTimeBlock;
+            IndicatorEndTime = EndTimeBlock;
+            RuntimeView = RuntimeBlock;
+            VideoDurationBlock = DurationBlock;
+            ProgressStateBlock = ProgressStateText;
+            ProgressPercentageText = ProgressPercentageBlock;
+            ProcessProgress = ProgressBarElement;
+            ProgressCanvas = ProgressArea;
+            SelectedRangeCanvas = SelectedRange;
+            TimelineCanvas = Timeline;
+            RemoveButton = RemoveVideoBtn;
+            UploadButton = UploadBtn;
+            StartFrame = StartFrameImage;
+            MuteImage = MuteIcon;
+            VolumeChanger = VolumeSlider;
+
+            DataContext = new MainViewmodel(RenderPanel, PlayerHost);
+        }
+
+        /// <summary>
+        /// Redraws the timeline for a video of the given length: the markers, the selection and
+        /// the thumbnail strip start over.
+        /// </summary>
+        public static void UpdateTimeline(double seconds)
+        {
+            Indicator.X1 = Indicator.X2 = 0;
+            IndicatorEnd.X1 = IndicatorEnd.X2 = 0;
+            SelectedRangeCanvas.Width = 0;
+            _selectionWidthInCoordinates = 0;
+            StartPosition = EndPosition = SelectedDuration = TimeSpan.Zero;
+            ThumbnailsPanel.Children.Clear();
+            VideoDurationBlock.Text = TimeSpan.FromSeconds(Math.Round(seconds)).ToString("g");
+        }
+
+        private void OnVolumeChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        {
+            if (MainHandler.VlcMovieCutter != null)
+            {
+                MainHandler.VlcMovieCutter.GetVideoPlayer().Volume = (int)e.NewValue;
+            }
+        }
+
+        private void OnRemoveVideo(object sender, RoutedEventArgs e)
+        {
+            MainHandler.ResetSettings(true, false);
+        }
+
+        private void OnTimelineMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            if (!C.HasAddedVideo || C.IsWorking || MainHandler.VlcMovieCutter.GetVideoPlayer().IsPlaying)
+            {
+                return;
+            }
+            _selectionStartX = Math.Max(0, e.GetPosition(Timeline).X);
+            Timeline.CaptureMouse();
+            SetSelection(_selectionStartX, _selectionStartX);
+        }
+
+        private void OnTimelineMouseMove(object sender, MouseEventArgs e)
+        {
+            if (_selectionStartX >= 0 && e.LeftButton == MouseButtonState.Pressed)
+            {
+                SetSelection(_selectionStartX, e.GetPosition(Timeline).X);
+            }
+        }
+
+        private void OnTimelineMouseUp(object sender, MouseButtonEventArgs e)
+        {
+            if (_selectionStartX < 0)
+            {
+                return;
+            }
+            Timeline.ReleaseMouseCapture();
+            SetSelection(_selectionStartX, e.GetPosition(Timeline).X);
+            _selectionStartX = -1;
+            StartFrame.Visibility = Visibility.Hidden;
+        }
+
+        /// <summary>
+        /// Places both markers and the selection between two timeline coordinates and maps them to
+        /// seconds of the source, through the cut-out and the trimmed ranges.
+        /// </summary>
+        private void SetSelection(double fromX, double toX)
+        {
+            double width = Timeline.ActualWidth;
+            double begin = Math.Max(0, Math.Min(Math.Min(fromX, toX), width));
+            double end = Math.Max(0, Math.Min(Math.Max(fromX, toX), width));
+
+            Indicator.X1 = Indicator.X2 = begin;
+            IndicatorEnd.X1 = IndicatorEnd.X2 = end;
+            _selectionWidthInCoordinates = end - begin;
+            SelectedRangeCanvas.Margin = new Thickness(begin, 25, 0, 0);
+            SelectedRangeCanvas.Width = _selectionWidthInCoordinates;
+
+            double secondsPerPixel = 1 / (C.IsCutOut || C.IsTrim || C.IsCombined ? C.SecondsGapAfterEditing : C.SecondsGap);
+            StartPosition = TimeSpan.FromSeconds(MainHandler.EditedToSourceSeconds(begin * secondsPerPixel, realVideoDuration));
+            EndPosition = TimeSpan.FromSeconds(MainHandler.EditedToSourceSeconds(end * secondsPerPixel, realVideoDuration));
+            SelectedDuration = EndPosition - StartPosition;
+
+            IndicatorBeginTime.Text = TimeSpan.FromSeconds(Math.Round(begin * secondsPerPixel, 3)).ToString("g");
+            IndicatorEndTime.Text = TimeSpan.FromSeconds(Math.Round(end * secondsPerPixel, 3)).ToString("g");
+
+            if (C.IsCutOut && realVideoDuration > 0)
+            {
+                C.BeginPositionIndex = StartPosition.TotalSeconds / realVideoDuration;
+                C.ReferenceIndicatorCoordinate = begin;
+                C.EndPositionIndex = EndPosition.TotalSeconds / realVideoDuration;
+                C.ReferenceIndicatorEndCoordinate = end;
+            }
+
+            if (realVideoDuration > 0)
+            {
+                MainHandler.VlcMovieCutter.GetVideoPlayer().Position = (float)(StartPosition.TotalSeconds / realVideoDuration);
+                C.PositionPaused = MainHandler.VlcMovieCutter.GetVideoPlayer().Position;
+            }
+        }
+    }
+}

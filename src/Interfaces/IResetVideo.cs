@@ -1,0 +1,7 @@
+namespace MovieCut.Interfaces
+{
+    public interface IResetVideo
+    {
+        void ResetVideo();
+    }
+}

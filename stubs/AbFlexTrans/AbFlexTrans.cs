@@ -1,0 +1,72 @@
+// Stand-in for the outside library AbFlexTrans: reads and writes a .lang file. UTF-8 text:
+// "#culture=<name>", "#name=<display name>", then one "Key=Value" per line, with a backslash
+// in values written \\, a newline \n and a carriage return \r.
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace AbFlexTrans
+{
+    public static class AbFlexTrans
+    {
+        public static LanguageInfo LoadFromFile(string path)
+        {
+            LanguageInfo info = new LanguageInfo();
+            foreach (string line in File.ReadAllLines(path, Encoding.UTF8))
+            {
+                if (line.StartsWith("#culture="))
+                {
+                    info.LanguageCultureName = Unescape(line.Substring("#culture=".Length));
+                }
+                else if (line.StartsWith("#name="))
+                {
+                    info.Name = Unescape(line.Substring("#name=".Length));
+                }
+                else if (line.Length > 0 && !line.StartsWith("#"))
+                {
+                    int split = line.IndexOf('=');
+                    if (split > 0)
+                    {
+                        info.Entries[line.Substring(0, split)] = Unescape(line.Substring(split + 1));
+                    }
+                }
+            }
+            return info;
+        }
+
+        public static void WriteToFile(LanguageInfo info, string path)
+        {
+            List<string> lines = new List<string>();
+            lines.Add("#culture=" + Escape(info.LanguageCultureName ?? ""));
+            lines.Add("#name=" + Escape(info.Name ?? ""));
+            foreach (KeyValuePair<string, string> entry in info.Entries)
+            {
+                lines.Add(entry.Key + "=" + Escape(entry.Value ?? ""));
+            }
+            File.WriteAllLines(path, lines, new UTF8Encoding(false));
+        }
+
+        private static string Escape(string text)
+        {
+            return text.Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\r", "\\r");
+        }
+
+        private static string Unescape(string text)
+        {
+            StringBuilder sb = new StringBuilder();
+            for (int i = 0; i < text.Length; i++)
+            {
+                if (text[i] == '\\' && i + 1 < text.Length)
+                {
+                    i++;
+                    sb.Append(text[i] == 'n' ? '\n' : text[i] == 'r' ? '\r' : text[i]);
+                }
+                else
+                {
+                    sb.Append(text[i]);
+                }
+            }
+            return sb.ToString();
+        }
+    }
+}
