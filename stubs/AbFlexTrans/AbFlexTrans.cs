@@ -4,6 +4,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using AbSettingsKeeper;
 
 namespace AbFlexTrans
 {
@@ -16,18 +17,18 @@ namespace AbFlexTrans
             {
                 if (line.StartsWith("#culture="))
                 {
-                    info.LanguageCultureName = Unescape(line.Substring("#culture=".Length));
+                    info.LanguageCultureName = SettingsKeeper.Unescape(line.Substring("#culture=".Length));
                 }
                 else if (line.StartsWith("#name="))
                 {
-                    info.Name = Unescape(line.Substring("#name=".Length));
+                    info.Name = SettingsKeeper.Unescape(line.Substring("#name=".Length));
                 }
                 else if (line.Length > 0 && !line.StartsWith("#"))
                 {
                     int split = line.IndexOf('=');
                     if (split > 0)
                     {
-                        info.Entries[line.Substring(0, split)] = Unescape(line.Substring(split + 1));
+                        info.Entries[line.Substring(0, split)] = SettingsKeeper.Unescape(line.Substring(split + 1));
                     }
                 }
             }
@@ -37,36 +38,13 @@ namespace AbFlexTrans
         public static void WriteToFile(LanguageInfo info, string path)
         {
             List<string> lines = new List<string>();
-            lines.Add("#culture=" + Escape(info.LanguageCultureName ?? ""));
-            lines.Add("#name=" + Escape(info.Name ?? ""));
+            lines.Add("#culture=" + SettingsKeeper.Escape(info.LanguageCultureName ?? ""));
+            lines.Add("#name=" + SettingsKeeper.Escape(info.Name ?? ""));
             foreach (KeyValuePair<string, string> entry in info.Entries)
             {
-                lines.Add(entry.Key + "=" + Escape(entry.Value ?? ""));
+                lines.Add(entry.Key + "=" + SettingsKeeper.Escape(entry.Value ?? ""));
             }
             File.WriteAllLines(path, lines, new UTF8Encoding(false));
-        }
-
-        private static string Escape(string text)
-        {
-            return text.Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\r", "\\r");
-        }
-
-        private static string Unescape(string text)
-        {
-            StringBuilder sb = new StringBuilder();
-            for (int i = 0; i < text.Length; i++)
-            {
-                if (text[i] == '\\' && i + 1 < text.Length)
-                {
-                    i++;
-                    sb.Append(text[i] == 'n' ? '\n' : text[i] == 'r' ? '\r' : text[i]);
-                }
-                else
-                {
-                    sb.Append(text[i]);
-                }
-            }
-            return sb.ToString();
         }
     }
 }

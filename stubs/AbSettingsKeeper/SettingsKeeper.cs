@@ -92,12 +92,13 @@ namespace AbSettingsKeeper
             }
         }
 
-        private static string Escape(string text)
+        // Also used for the .lang files, which escape their values the same way.
+        public static string Escape(string text)
         {
             return text.Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\r", "\\r");
         }
 
-        private static string Unescape(string text)
+        public static string Unescape(string text)
         {
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < text.Length; i++)

@@ -11,7 +11,6 @@ namespace AbGui.NotifyIcon
     public class Notifier
     {
         private readonly DispatcherTimer _timer = new DispatcherTimer();
-        private readonly Dictionary<UIElement, Tuple<int, PopupAnimation>> _queuedOptions = new Dictionary<UIElement, Tuple<int, PopupAnimation>>();
         private bool _pauseNotifications;
 
         public Notifier()
@@ -26,7 +25,7 @@ namespace AbGui.NotifyIcon
             };
         }
 
-        public Queue<UIElement> Queue { get; } = new Queue<UIElement>();
+        public Queue<Tuple<UIElement, int, PopupAnimation>> Queue { get; } = new Queue<Tuple<UIElement, int, PopupAnimation>>();
 
         public Popup CustomBalloon { get; }
 
@@ -49,8 +48,7 @@ namespace AbGui.NotifyIcon
             {
                 if (queueIfBusy)
                 {
-                    _queuedOptions[balloon] = Tuple.Create(timeoutMs, animation);
-                    Queue.Enqueue(balloon);
+                    Queue.Enqueue(Tuple.Create(balloon, timeoutMs, animation));
                 }
                 return;
             }
@@ -63,15 +61,8 @@ namespace AbGui.NotifyIcon
             {
                 return;
             }
-            UIElement balloon = Queue.Dequeue();
-            Tuple<int, PopupAnimation> options;
-            if (!_queuedOptions.TryGetValue(balloon, out options))
-            {
-                // The same balloon was queued twice: show it again with a short timeout.
-                options = Tuple.Create(5000, PopupAnimation.None);
-            }
-            _queuedOptions.Remove(balloon);
-            Show(balloon, options.Item1, options.Item2);
+            Tuple<UIElement, int, PopupAnimation> next = Queue.Dequeue();
+            Show(next.Item1, next.Item2, next.Item3);
         }
 
         private void Show(UIElement balloon, int timeoutMs, PopupAnimation animation)
