@@ -33,6 +33,9 @@ namespace MovieCut.Controls.Forms
             Owner = MainWindow.Handle as Window;
             Handle = this;
             OverlayButton = overlayBtn;
+            // The pick starts from the confirmed overlay, so an image picked in a cancelled window
+            // is not confirmed later.
+            OverlayViewmodel.SelectedImagePath = C.IsImageOverlaySet ? C.OverlayImagePath : null;
             if (C.IsImageOverlaySet)
             {
                 // The whitespace test already rejects null and empty, so a path of only spaces

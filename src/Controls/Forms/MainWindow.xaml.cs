@@ -215,14 +215,19 @@ namespace MovieCut.Controls.Forms
             }
 
 
-            // While notifications are queued or a balloon is open, the window geometry is still
-            // saved above, but CloseProgram is not run.
-            if (C.N.Queue.Count != 0 || (C.N != null && C.N.CustomBalloon != null && C.N.CustomBalloon.IsOpen == true)) { return; }
+            // While notifications are queued or a balloon is open, or when a copy that is not
+            // registered closes, the window geometry is still saved above, but CloseProgram is not
+            // run.
+            if (closedBecauseDoesntWantToRegister || C.N.Queue.Count != 0 || (C.N != null && C.N.CustomBalloon != null && C.N.CustomBalloon.IsOpen == true)) { return; }
 
-            CloseProgram();
+            CloseProgram(e);
         }
 
-        void CloseProgram()
+        /// <summary>
+        /// Runs while the main window closes; its closing ends the program (ShutdownMode
+        /// OnMainWindowClose). Answering No keeps the window open.
+        /// </summary>
+        void CloseProgram(CancelEventArgs e)
         {
             try
             {
@@ -243,9 +248,10 @@ namespace MovieCut.Controls.Forms
                             MainHandler.Ffmpeg.Kill();
                             GC.Collect();
                         }
-                        Handle.Close();
-
-                        Application.Current.Shutdown();
+                    }
+                    else
+                    {
+                        e.Cancel = true;
                     }
                 }
                 else
@@ -257,9 +263,6 @@ namespace MovieCut.Controls.Forms
                         MainHandler.Ffmpeg.Kill();
                         GC.Collect();
                     }
-                    Handle.Close();
-
-                    Application.Current.Shutdown();
                 }
             }
             catch (Exception)
@@ -272,10 +275,6 @@ namespace MovieCut.Controls.Forms
                     MainHandler.Ffmpeg.Kill();
                     GC.Collect();
                 }
-                Handle.Close();
-
-                Application.Current.Shutdown();
-
             }
             finally
             {
@@ -294,6 +293,11 @@ namespace MovieCut.Controls.Forms
 
             AppReady();
             G.log("MainWindow Loaded finished after calling Regscreen-Test after: " + (int)(DateTime.Now - App.startupTime).TotalMilliseconds + "ms (" + closedBecauseDoesntWantToRegister + ")");
+            // AppReady has already closed the window of a copy that is not registered.
+            if (closedBecauseDoesntWantToRegister)
+            {
+                return;
+            }
 
             // Show again/fix visibility
             System.Threading.Thread.Sleep(200);
@@ -440,63 +444,9 @@ namespace MovieCut.Controls.Forms
 
         void OnCloseWindow(object sender, RoutedEventArgs routedEventArgs)
         {
-
-
-            try
-            {
-                // Unlike CloseProgram, this asks for confirmation whenever undo is enabled,
-                // whether or not a video was added.
-                if (C.Instance.UndoButtonEnabled == true)
-                {
-                    MessageBoxResult result = System.Windows.MessageBox.Show(MovieCut.Utils.Language.Instance.CloseWithoutExecuting, MovieCut.Utils.Language.Instance.CloseWithoutExecutingHint, MessageBoxButton.YesNo);
-                    if (result == MessageBoxResult.Yes)
-                    {
-                        if (MainHandler.Bgw != null && MainHandler.Bgw.IsBusy)
-                        {
-                            MainHandler.Bgw.WorkerSupportsCancellation = true;
-                            MainHandler.Bgw.CancelAsync();
-                            MainHandler.Ffmpeg.Kill();
-                            GC.Collect();
-                        }
-                        Handle.Close();
-
-                        Application.Current.Shutdown();
-                    }
-                }
-                else
-                {
-                    if (MainHandler.Bgw != null && MainHandler.Bgw.IsBusy)
-                    {
-                        MainHandler.Bgw.WorkerSupportsCancellation = true;
-                        MainHandler.Bgw.CancelAsync();
-                        MainHandler.Ffmpeg.Kill();
-                        GC.Collect();
-                    }
-                    Handle.Close();
-
-                    Application.Current.Shutdown();
-                }
-            }
-            catch (Exception)
-            {
-                G.log("Error occured when closing window");
-                if (MainHandler.Bgw != null && MainHandler.Bgw.IsBusy)
-                {
-                    MainHandler.Bgw.WorkerSupportsCancellation = true;
-                    MainHandler.Bgw.CancelAsync();
-                    MainHandler.Ffmpeg.Kill();
-                    GC.Collect();
-                }
-                Handle.Close();
-
-                Application.Current.Shutdown();
-
-            }
-            finally
-            {
-                TestVersionWindow winTest = new TestVersionWindow();
-                winTest.ShowDialog();
-            }
+            // m_window_Closing asks before dropping unsaved edits, stops a running render, saves
+            // the window's place and shows TestVersionWindow.
+            Handle.Close();
         }
 
 
@@ -540,6 +490,37 @@ namespace MovieCut.Controls.Forms
 
         void OnUpgrade(object sender, RoutedEventArgs e)
         {
+            IxtaBex.IxtaBexDialog upgradeDialog = new IxtaBex.IxtaBexDialog { Owner = this };
+            upgradeDialog.ShowDialog();
+        }
+
+        void OnShowTutorial(object sender, RoutedEventArgs e)
+        {
+            TutorialWindow winTutorial = new TutorialWindow();
+            winTutorial.ShowDialog();
+        }
+
+        /// <summary>
+        /// Opens the manual of the current language, a document the installer places beside the
+        /// program.
+        /// </summary>
+        void OnShowManual(object sender, RoutedEventArgs e)
+        {
+            string manual = Path.Combine(G.GetAppDirectory(), MovieCut.Utils.Language.Instance.GetManualName());
+            if (!File.Exists(manual))
+            {
+                System.Windows.MessageBox.Show(MovieCut.Utils.Language.Instance.FileNotFound, MovieCut.Utils.Language.Instance.FileNotFoundHint);
+                return;
+            }
+            try
+            {
+                System.Diagnostics.Process.Start(manual);
+            }
+            catch (Exception x)
+            {
+                G.log("Could not open the manual! " + x);
+                System.Windows.MessageBox.Show(MovieCut.Utils.Language.Instance.NoPdfViewer, MovieCut.Utils.Language.Instance.NoPdfViewerHint);
+            }
         }
 
         /// <summary>
