@@ -110,7 +110,7 @@ namespace MovieCut.Utils
             get;
             set;
         }
-        [DefaultValue("Uplaod")]
+        [DefaultValue("Upload")]
         [GermanAttribute("Hochladen")]
         public String Upload
         {
@@ -342,14 +342,14 @@ namespace MovieCut.Utils
             set;
         }
         [GermanAttribute("Erfolgreich hochgeladen!")]
-        [DefaultValue("Uplaod successfull!")]
+        [DefaultValue("Upload successfull!")]
         public String UplaodSuccessfull
         {
             get;
             set;
         }
         [GermanAttribute("Hochladen fehlgeschlagen!")]
-        [DefaultValue("Uplaod failed!")]
+        [DefaultValue("Upload failed!")]
         public String UploadFailed
         {
             get;
