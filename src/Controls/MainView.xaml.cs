@@ -48,7 +48,21 @@ namespace MovieCut.Controls
         public static TimeSpan EndPosition;
         public static TimeSpan SelectedDuration;
         public static double _selectionWidthInCoordinates;
-        public static bool _shutOff;
+
+        /// <summary>
+        /// Set when playback stops with a fade: the brightness the fade preview changed goes back
+        /// to the brightness slider's value.
+        /// </summary>
+        public static bool _shutOff
+        {
+            set { MainHandler.VlcMovieCutter.GetVideoPlayer().Adjust.Brightness = (float)MainViewmodel.Instance.BrightnessValue; }
+        }
+
+        /// <summary>
+        /// Seconds over which the preview fades in at the start and out at the end.
+        /// </summary>
+        private const double FadeSeconds = 2;
+
         /// <summary>
         /// The source's duration in seconds.
         /// </summary>
@@ -87,11 +101,30 @@ namespace MovieCut.Controls
             VolumeChanger = VolumeSlider;
 
             DataContext = new MainViewmodel(RenderPanel, PlayerHost);
+            MainViewmodel._timer.Tick += OnPlayTick;
+        }
+
+        /// <summary>
+        /// Runs with the view model's play timer, after it moved the playhead: shows the played
+        /// time of the edited video and previews the fades through the player's brightness.
+        /// </summary>
+        private void OnPlayTick(object sender, EventArgs e)
+        {
+            var player = MainHandler.VlcMovieCutter.GetVideoPlayer();
+            double gap = C.IsCutOut || C.IsTrim || C.IsCombined ? C.SecondsGapAfterEditing : C.SecondsGap;
+            double played = Indicator.X1 / gap;
+            RuntimeView.Text = TimeSpan.FromSeconds(Math.Round(played)).ToString("g");
+            if (player.IsPlaying && (C.Instance.FadeinEnabled || C.Instance.FadeoutEnabled))
+            {
+                double fade = Math.Min(C.Instance.FadeinEnabled ? played : FadeSeconds, C.Instance.FadeoutEnabled ? Timeline.ActualWidth / gap - played : FadeSeconds);
+                player.Adjust.Brightness = (float)(Math.Max(0, Math.Min(1, fade / FadeSeconds)) * MainViewmodel.Instance.BrightnessValue);
+            }
         }
 
         /// <summary>
         /// Redraws the timeline for a video of the given length: the markers, the selection and
-        /// the thumbnail strip start over.
+        /// the thumbnail strip start over. StartPosition and EndPosition stay, as Cutout and Trim
+        /// read them after this call.
         /// </summary>
         public static void UpdateTimeline(double seconds)
         {
@@ -99,14 +132,22 @@ namespace MovieCut.Controls
             IndicatorEnd.X1 = IndicatorEnd.X2 = 0;
             SelectedRangeCanvas.Width = 0;
             _selectionWidthInCoordinates = 0;
-            StartPosition = EndPosition = SelectedDuration = TimeSpan.Zero;
+            SelectedDuration = TimeSpan.Zero;
             ThumbnailsPanel.Children.Clear();
             VideoDurationBlock.Text = TimeSpan.FromSeconds(Math.Round(seconds)).ToString("g");
         }
 
+        /// <summary>
+        /// The slider sets the new audio trace's volume when there is one; a muted video stays
+        /// muted.
+        /// </summary>
         private void OnVolumeChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            if (MainHandler.VlcMovieCutter != null)
+            if (C.NewAudioPath != null)
+            {
+                AudioPlayer.Volume = e.NewValue / 100;
+            }
+            else if (MainHandler.VlcMovieCutter != null && !C.IsMuted)
             {
                 MainHandler.VlcMovieCutter.GetVideoPlayer().Volume = (int)e.NewValue;
             }
@@ -115,6 +156,14 @@ namespace MovieCut.Controls
         private void OnRemoveVideo(object sender, RoutedEventArgs e)
         {
             MainHandler.ResetSettings(true, false);
+        }
+
+        /// <summary>
+        /// The upload window opens from the upload button's place on the screen.
+        /// </summary>
+        private void OnUpload(object sender, RoutedEventArgs e)
+        {
+            C._uploadButtonLoaction = UploadBtn.PointToScreen(new Point(0, 0));
         }
 
         private void OnTimelineMouseDown(object sender, MouseButtonEventArgs e)

@@ -1,10 +1,12 @@
 // Stand-in for the VLC player (nVLC): keeps media, position, volume, playing state and
 // adjustments, and shows no picture. The position runs on a clock while playing; snapshots
-// are written by ffmpeg.exe beside this assembly.
+// are written by ffmpeg.exe beside this assembly. Like the real player, it notices the end of
+// the media by itself and raises MediaEnded on a thread of its own.
 using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Threading;
 
 namespace VlcPlayer
 {
@@ -15,6 +17,12 @@ namespace VlcPlayer
         private float _startPosition;
         private bool _isPlaying;
         private int _volume = 100;
+        private readonly Timer _endWatch;
+
+        public VideoPlayer()
+        {
+            _endWatch = new Timer(state => { float position; Update(out position); }, null, 200, 200);
+        }
 
         public event EventHandler PlayerStopped;
         public event EventHandler MediaEnded;
