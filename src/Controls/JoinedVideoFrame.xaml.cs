@@ -88,7 +88,7 @@ namespace MovieCut.Controls
 
                 // Grabs one frame at the 5-second mark, scaled to 120x120. A video shorter than
                 // that yields no file, so the placeholder icon is shown instead.
-                string ffmpeg_parameters = " -i \"" + filePath + "\" -ss 00:00:05 -vframes 1 -f image2  -s 120x120 \"" + ThumbnailPath + "";
+                string ffmpeg_parameters = " -i \"" + filePath + "\" -ss 00:00:05 -vframes 1 -f image2  -s 120x120 \"" + ThumbnailPath + "\"";
 
                 var appDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 

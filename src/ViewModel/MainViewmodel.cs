@@ -2965,7 +2965,7 @@ namespace MovieCut.ViewModel
                     // video.
                     C.IsMuted = true;
                     C.NewAudioPath = file;
-                    MovieCut.Controls.MainView.AudioPlayer.Source = new Uri(file, UriKind.Relative);
+                    MovieCut.Controls.MainView.AudioPlayer.Source = new Uri(file, UriKind.Absolute);
                     C.HasAudioOnTheFly = true;
                     MovieCut.Controls.MainView.VolumeChangerPanel.IsEnabled = true;
                     MovieCut.Controls.MainView.AudioTracePanel.Visibility = Visibility.Hidden;
@@ -3020,7 +3020,7 @@ namespace MovieCut.ViewModel
                         MovieCut.Controls.MainView.AudioRecordPanel.Visibility = Visibility.Hidden;
 
                         C.NewAudioPath = path;
-                        MovieCut.Controls.MainView.AudioPlayer.Source = new Uri(path, UriKind.Relative);
+                        MovieCut.Controls.MainView.AudioPlayer.Source = new Uri(path, UriKind.Absolute);
 
                         var audioTraceFile = new Mp3FileReader(path);
 
