@@ -127,6 +127,9 @@ namespace MovieCut.ViewModel
             {
                 _brightnessValue = value;
                 InvokePropertyChanged("BrightnessValue");
+                C.Instance.CanExecuteFunctions = true;
+                C.Instance.ChangePending = true;
+                C.Instance.UndoButtonEnabled = true;
                 // Moving the slider disables the rotate and join buttons until a pause or stop
                 // finds both values back at 1.
                 _buttonEnabled = false;
@@ -141,6 +144,9 @@ namespace MovieCut.ViewModel
             {
                 _contrastValue = value;
                 InvokePropertyChanged("ContrastValue");
+                C.Instance.CanExecuteFunctions = true;
+                C.Instance.ChangePending = true;
+                C.Instance.UndoButtonEnabled = true;
                 _buttonEnabled = false;
                 InvokePropertyChanged("ButtonEnabled");
             }
@@ -223,7 +229,7 @@ namespace MovieCut.ViewModel
 
         public void Reset(object o)
         {
-            
+            MainHandler.ResetSettings(false, false);
         }
         
 
@@ -249,6 +255,10 @@ namespace MovieCut.ViewModel
 
         public void LeftRotate(object o)
         {
+            RotationAngle -= 90;
+            C.Instance.CanExecuteFunctions = true;
+            C.Instance.ChangePending = true;
+            C.Instance.UndoButtonEnabled = true;
             _buttonEnabled = false;
             InvokePropertyChanged("ButtonEnabled");
         }
@@ -275,6 +285,10 @@ namespace MovieCut.ViewModel
 
         public void RightRotate(object o)
         {
+            RotationAngle += 90;
+            C.Instance.CanExecuteFunctions = true;
+            C.Instance.ChangePending = true;
+            C.Instance.UndoButtonEnabled = true;
             _buttonEnabled = false;
             InvokePropertyChanged("ButtonEnabled");
         }
@@ -2413,6 +2427,9 @@ namespace MovieCut.ViewModel
                     }
 
                     C.JoinedVideosList.Add(path);
+                    C.Instance.CanExecuteFunctions = true;
+                    C.Instance.ChangePending = true;
+                    C.Instance.UndoButtonEnabled = true;
 
                     var itemToAdd = new JoinedVideoFrame(path, filename, parentControl);
                 }

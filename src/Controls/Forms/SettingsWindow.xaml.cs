@@ -50,7 +50,9 @@ namespace MovieCut.Controls.Forms
                 DefaultDirInput.Text = Utils.Language.Instance.DefaultDirHint;
                 AbSettings.G.log("output folder was not found! " + oe_E);
             }
-            
+            // The saved choice is shown before AllControlsShown_ContentRendered attaches the handlers.
+            SlowRenderingBox.IsChecked = AbSettings.G.Sk.GetValue("SlowRenderingActivated", false);
+            FastRenderingBox.IsChecked = !SlowRenderingBox.IsChecked;
         }
         //--------------------------------------------------------------
         private void OnMoveWindow(object sender, MouseButtonEventArgs e)
