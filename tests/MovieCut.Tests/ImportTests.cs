@@ -8,23 +8,16 @@ namespace MovieCut.Tests
     [Collection("Settings")]
     public class ImportTests : IDisposable
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "moviecut_" + Guid.NewGuid().ToString("N"));
-
-        public ImportTests()
-        {
-            Directory.CreateDirectory(_folder);
-        }
+        private readonly Clips _clips = new Clips();
 
         public void Dispose()
         {
-            Directory.Delete(_folder, true);
+            _clips.Dispose();
         }
 
         private string Clip(int seconds)
         {
-            string path = Path.Combine(_folder, "clip.mp4");
-            MainHandler.RunFfmpeg("-y -f lavfi -i testsrc=duration=" + seconds + ":size=160x120:rate=25 -f lavfi -i sine=duration=" + seconds + " \"" + path + "\"");
-            return path;
+            return _clips.Make("clip.mp4", "-f lavfi -i testsrc=duration=" + seconds + ":size=160x120:rate=25 -f lavfi -i sine=duration=" + seconds);
         }
 
         [Fact]
@@ -40,7 +33,7 @@ namespace MovieCut.Tests
         [Fact]
         public void ThumbnailsAreWrittenOnePerSecond()
         {
-            string frames = Path.Combine(_folder, "frames");
+            string frames = Path.Combine(_clips.Folder, "frames");
             string[] written = MainHandler.WriteThumbnails(Clip(3), 3, frames, 1);
             Assert.InRange(written.Length, 3, 4);
             Assert.All(written, f => Assert.True(new FileInfo(f).Length > 0));

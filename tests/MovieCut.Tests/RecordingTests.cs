@@ -10,17 +10,14 @@ namespace MovieCut.Tests
         [Fact]
         public void RecordedWavBecomesTheMp3ThatAddTraceGets()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "mc_rec_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            try
+            using (var clips = new Clips())
             {
                 // RecordWindow records 44.1 kHz mono.
-                string wav = Path.Combine(dir, "record.wav");
-                MainHandler.RunFfmpeg("-f lavfi -i sine=duration=2 -ar 44100 -ac 1 \"" + wav + "\"");
+                string wav = clips.Make("record.wav", "-f lavfi -i sine=duration=2 -ar 44100 -ac 1");
 
                 string mp3 = MainHandler.ConvertToMp3(wav);
 
-                Assert.Equal(Path.Combine(dir, "record.mp3"), mp3);
+                Assert.Equal(Path.Combine(clips.Folder, "record.mp3"), mp3);
                 byte[] head = new byte[3];
                 using (FileStream f = File.OpenRead(mp3))
                 {
@@ -30,10 +27,6 @@ namespace MovieCut.Tests
                 MainHandler.MediaInfo info = MainHandler.ReadMediaInfo(mp3);
                 Assert.True(info.HasAudio);
                 Assert.InRange(info.Duration, 1.9, 2.2);
-            }
-            finally
-            {
-                Directory.Delete(dir, true);
             }
         }
     }
