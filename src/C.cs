@@ -197,6 +197,16 @@ namespace MovieCut
         public bool UndoButtonEnabled { get { return _undoButtonEnabled; } set { _undoButtonEnabled = value; InvokePropertyChanged("UndoButtonEnabled"); } }
 
         /// <summary>
+        /// An edit was made: the render has something to apply, and it can be undone.
+        /// </summary>
+        public void SetChangePending()
+        {
+            CanExecuteFunctions = true;
+            ChangePending = true;
+            UndoButtonEnabled = true;
+        }
+
+        /// <summary>
         /// Kept in the settings, so the tutorial opens by itself only on the first start.
         /// </summary>
         public bool IsFirstTimeInstalled

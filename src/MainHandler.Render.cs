@@ -165,9 +165,7 @@ namespace MovieCut
                 if (e.Error != null)
                 {
                     G.log("Could not render " + source + " to " + output + ": " + e.Error);
-                    C.Instance.CanExecuteFunctions = true;
-                    C.Instance.ChangePending = true;
-                    C.Instance.UndoButtonEnabled = true;
+                    C.Instance.SetChangePending();
                     MessageBox.Show(Utils.Language.Instance.FileNotAvailable, Utils.Language.Instance.FileNotAvailableHint);
                 }
                 else if (upload)

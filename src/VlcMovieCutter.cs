@@ -48,9 +48,7 @@ namespace MovieCut
         public void ApplyFilter(Sepia filter)
         {
             C.HasExecutedSepia = filter.IsActive;
-            C.Instance.CanExecuteFunctions = true;
-            C.Instance.ChangePending = true;
-            C.Instance.UndoButtonEnabled = true;
+            C.Instance.SetChangePending();
         }
     }
 }

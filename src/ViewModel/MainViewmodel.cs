@@ -127,9 +127,7 @@ namespace MovieCut.ViewModel
             {
                 _brightnessValue = value;
                 InvokePropertyChanged("BrightnessValue");
-                C.Instance.CanExecuteFunctions = true;
-                C.Instance.ChangePending = true;
-                C.Instance.UndoButtonEnabled = true;
+                C.Instance.SetChangePending();
                 // Moving the slider disables the rotate and join buttons until a pause or stop
                 // finds both values back at 1.
                 _buttonEnabled = false;
@@ -144,9 +142,7 @@ namespace MovieCut.ViewModel
             {
                 _contrastValue = value;
                 InvokePropertyChanged("ContrastValue");
-                C.Instance.CanExecuteFunctions = true;
-                C.Instance.ChangePending = true;
-                C.Instance.UndoButtonEnabled = true;
+                C.Instance.SetChangePending();
                 _buttonEnabled = false;
                 InvokePropertyChanged("ButtonEnabled");
             }
@@ -256,9 +252,7 @@ namespace MovieCut.ViewModel
         public void LeftRotate(object o)
         {
             RotationAngle -= 90;
-            C.Instance.CanExecuteFunctions = true;
-            C.Instance.ChangePending = true;
-            C.Instance.UndoButtonEnabled = true;
+            C.Instance.SetChangePending();
             _buttonEnabled = false;
             InvokePropertyChanged("ButtonEnabled");
         }
@@ -286,9 +280,7 @@ namespace MovieCut.ViewModel
         public void RightRotate(object o)
         {
             RotationAngle += 90;
-            C.Instance.CanExecuteFunctions = true;
-            C.Instance.ChangePending = true;
-            C.Instance.UndoButtonEnabled = true;
+            C.Instance.SetChangePending();
             _buttonEnabled = false;
             InvokePropertyChanged("ButtonEnabled");
         }
@@ -2427,9 +2419,7 @@ namespace MovieCut.ViewModel
                     }
 
                     C.JoinedVideosList.Add(path);
-                    C.Instance.CanExecuteFunctions = true;
-                    C.Instance.ChangePending = true;
-                    C.Instance.UndoButtonEnabled = true;
+                    C.Instance.SetChangePending();
 
                     var itemToAdd = new JoinedVideoFrame(path, filename, parentControl);
                 }

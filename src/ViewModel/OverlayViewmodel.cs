@@ -21,9 +21,7 @@ namespace MovieCut.ViewModel
             C.OverlayImagePath = SelectedImagePath;
             C.ImgOverlayPosition = SelectedPosition;
             C.IsImageOverlaySet = true;
-            C.Instance.CanExecuteFunctions = true;
-            C.Instance.ChangePending = true;
-            C.Instance.UndoButtonEnabled = true;
+            C.Instance.SetChangePending();
             return true;
         }
 
