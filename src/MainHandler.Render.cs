@@ -7,7 +7,6 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows;
-using System.Windows.Controls;
 using AbSettings;
 using MovieCut.Controls;
 using MovieCut.Controls.Forms;
@@ -201,7 +200,7 @@ namespace MovieCut
             MainView.AudioPlayer.Source = null;
             MainView.AudioTracePanel.Visibility = Visibility.Hidden;
             MainView.AudioRecordPanel.Visibility = Visibility.Hidden;
-            ((Panel)MainView.RemoveButton.FindName("JoinedVideosPanel")).Children.Clear();
+            MainView.JoinedVideos.Children.Clear();
             MainViewmodel.Instance.RotationAngle = 0;
             MainViewmodel.Instance.BrightnessValue = 1;
             MainViewmodel.Instance.ContrastValue = 1;

@@ -36,9 +36,8 @@ namespace MovieCut.Controls
         public static Canvas SelectedRangeCanvas;
         public static Canvas TimelineCanvas;
         public static Button RemoveButton;
-        public static Button UploadButton;
         public static Image StartFrame;
-        public static Image MuteImage;
+        public static StackPanel JoinedVideos;
         public static Slider VolumeChanger;
 
         /// <summary>
@@ -95,9 +94,8 @@ namespace MovieCut.Controls
             SelectedRangeCanvas = SelectedRange;
             TimelineCanvas = Timeline;
             RemoveButton = RemoveVideoBtn;
-            UploadButton = UploadBtn;
             StartFrame = StartFrameImage;
-            MuteImage = MuteIcon;
+            JoinedVideos = JoinedVideosPanel;
             VolumeChanger = VolumeSlider;
 
             DataContext = new MainViewmodel(RenderPanel, PlayerHost);
@@ -111,7 +109,7 @@ namespace MovieCut.Controls
         private void OnPlayTick(object sender, EventArgs e)
         {
             var player = MainHandler.VlcMovieCutter.GetVideoPlayer();
-            double gap = C.IsCutOut || C.IsTrim || C.IsCombined ? C.SecondsGapAfterEditing : C.SecondsGap;
+            double gap = PixelsPerSecond;
             double played = Indicator.X1 / gap;
             RuntimeView.Text = TimeSpan.FromSeconds(Math.Round(played)).ToString("g");
             if (player.IsPlaying && (C.Instance.FadeinEnabled || C.Instance.FadeoutEnabled))
@@ -119,6 +117,14 @@ namespace MovieCut.Controls
                 double fade = Math.Min(C.Instance.FadeinEnabled ? played : FadeSeconds, C.Instance.FadeoutEnabled ? Timeline.ActualWidth / gap - played : FadeSeconds);
                 player.Adjust.Brightness = (float)(Math.Max(0, Math.Min(1, fade / FadeSeconds)) * MainViewmodel.Instance.BrightnessValue);
             }
+        }
+
+        /// <summary>
+        /// Timeline pixels per second: of the edited video once it is cut out or trimmed.
+        /// </summary>
+        private static double PixelsPerSecond
+        {
+            get { return C.IsCutOut || C.IsTrim || C.IsCombined ? C.SecondsGapAfterEditing : C.SecondsGap; }
         }
 
         /// <summary>
@@ -213,7 +219,7 @@ namespace MovieCut.Controls
             SelectedRangeCanvas.Margin = new Thickness(begin, 25, 0, 0);
             SelectedRangeCanvas.Width = _selectionWidthInCoordinates;
 
-            double secondsPerPixel = 1 / (C.IsCutOut || C.IsTrim || C.IsCombined ? C.SecondsGapAfterEditing : C.SecondsGap);
+            double secondsPerPixel = 1 / PixelsPerSecond;
             StartPosition = TimeSpan.FromSeconds(MainHandler.EditedToSourceSeconds(begin * secondsPerPixel, realVideoDuration));
             EndPosition = TimeSpan.FromSeconds(MainHandler.EditedToSourceSeconds(end * secondsPerPixel, realVideoDuration));
             SelectedDuration = EndPosition - StartPosition;
