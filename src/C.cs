@@ -168,7 +168,6 @@ namespace MovieCut
 
         #region Bindable switches
 
-        private bool _canExecute;
         private bool _canOperatePause;
         private bool _canOperatePlay;
         private bool _canOperateStop;
@@ -182,19 +181,135 @@ namespace MovieCut
         private bool _restartApp;
         private bool _undoButtonEnabled;
 
-        public bool CanExecuteFunctions { get { return _canExecute; } set { _canExecute = value; InvokePropertyChanged("CanExecuteFunctions"); } }
-        public bool CanOperatePause { get { return _canOperatePause; } set { _canOperatePause = value; InvokePropertyChanged("CanOperatePause"); } }
-        public bool CanOperatePlay { get { return _canOperatePlay; } set { _canOperatePlay = value; InvokePropertyChanged("CanOperatePlay"); } }
-        public bool CanOperateStop { get { return _canOperateStop; } set { _canOperateStop = value; InvokePropertyChanged("CanOperateStop"); } }
-        public bool ChangePending { get { return _changePending; } set { _changePending = value; InvokePropertyChanged("ChangePending"); } }
-        public bool FadeinBoxActiv { get { return _fadeinBoxActiv; } set { _fadeinBoxActiv = value; InvokePropertyChanged("FadeinBoxActiv"); } }
-        public bool FadeoutBoxActiv { get { return _fadeoutBoxActiv; } set { _fadeoutBoxActiv = value; InvokePropertyChanged("FadeoutBoxActiv"); } }
-        public bool FadeinEnabled { get { return _fadeinEnabled; } set { _fadeinEnabled = value; InvokePropertyChanged("FadeinEnabled"); } }
-        public bool FadeoutEnabled { get { return _fadeoutEnabled; } set { _fadeoutEnabled = value; InvokePropertyChanged("FadeoutEnabled"); } }
-        public bool FlushTempFolderEnabled { get { return _flushTempFolderEnabled; } set { _flushTempFolderEnabled = value; InvokePropertyChanged("FlushTempFolderEnabled"); } }
-        public bool FunctionsPanelEnabled { get { return _functionsPanelEnabled; } set { _functionsPanelEnabled = value; InvokePropertyChanged("FunctionsPanelEnabled"); } }
-        public bool RestartApp { get { return _restartApp; } set { _restartApp = value; InvokePropertyChanged("RestartApp"); } }
-        public bool UndoButtonEnabled { get { return _undoButtonEnabled; } set { _undoButtonEnabled = value; InvokePropertyChanged("UndoButtonEnabled"); } }
+        public bool CanExecuteFunctions
+        {
+            get { return _canExecuteFunctions; }
+            set
+            {
+                _canExecuteFunctions = value;
+                InvokePropertyChanged("CanExecuteFunctions");
+            }
+        }
+
+        public bool CanOperatePause
+        {
+            get { return _canOperatePause; }
+            set
+            {
+                _canOperatePause = value;
+                InvokePropertyChanged("CanOperatePause");
+            }
+        }
+
+        public bool CanOperatePlay
+        {
+            get { return _canOperatePlay; }
+            set
+            {
+                _canOperatePlay = value;
+                InvokePropertyChanged("CanOperatePlay");
+            }
+        }
+
+        public bool CanOperateStop
+        {
+            get { return _canOperateStop; }
+            set
+            {
+                _canOperateStop = value;
+                InvokePropertyChanged("CanOperateStop");
+            }
+        }
+
+        public bool ChangePending
+        {
+            get { return _changePending; }
+            set
+            {
+                _changePending = value;
+                InvokePropertyChanged("ChangePending");
+            }
+        }
+
+        public bool FadeinBoxActiv
+        {
+            get { return _fadeinBoxActiv; }
+            set
+            {
+                _fadeinBoxActiv = value;
+                InvokePropertyChanged("FadeinBoxActiv");
+            }
+        }
+
+        public bool FadeoutBoxActiv
+        {
+            get { return _fadeoutBoxActiv; }
+            set
+            {
+                _fadeoutBoxActiv = value;
+                InvokePropertyChanged("FadeoutBoxActiv");
+            }
+        }
+
+        public bool FadeinEnabled
+        {
+            get { return _fadeinEnabled; }
+            set
+            {
+                _fadeinEnabled = value;
+                InvokePropertyChanged("FadeinEnabled");
+            }
+        }
+
+        public bool FadeoutEnabled
+        {
+            get { return _fadeoutEnabled; }
+            set
+            {
+                _fadeoutEnabled = value;
+                InvokePropertyChanged("FadeoutEnabled");
+            }
+        }
+
+        public bool FlushTempFolderEnabled
+        {
+            get { return _flushTempFolderEnabled; }
+            set
+            {
+                _flushTempFolderEnabled = value;
+                InvokePropertyChanged("FlushTempFolderEnabled");
+            }
+        }
+
+        public bool FunctionsPanelEnabled
+        {
+            get { return _functionsPanelEnabled; }
+            set
+            {
+                _functionsPanelEnabled = value;
+                InvokePropertyChanged("FunctionsPanelEnabled");
+            }
+        }
+
+        public bool RestartApp
+        {
+            get { return _restartApp; }
+            set
+            {
+                _restartApp = value;
+                InvokePropertyChanged("RestartApp");
+            }
+        }
+
+        public bool UndoButtonEnabled
+        {
+            get { return _undoButtonEnabled; }
+            set
+            {
+                _undoButtonEnabled = value;
+                InvokePropertyChanged("UndoButtonEnabled");
+            }
+        }
 
         /// <summary>
         /// An edit was made: the render has something to apply, and it can be undone.
@@ -212,13 +327,21 @@ namespace MovieCut
         public bool IsFirstTimeInstalled
         {
             get { return G.Sk.GetValue("IsFirstTimeInstalled", true); }
-            set { G.Sk.SetEntry("IsFirstTimeInstalled", value); InvokePropertyChanged("IsFirstTimeInstalled"); }
+            set
+            {
+                G.Sk.SetEntry("IsFirstTimeInstalled", value);
+                InvokePropertyChanged("IsFirstTimeInstalled");
+            }
         }
 
         public bool NeverShowTutorial
         {
             get { return G.Sk.GetValue("NeverShowTutorial", true); }
-            set { G.Sk.SetEntry("NeverShowTutorial", value); InvokePropertyChanged("NeverShowTutorial"); }
+            set
+            {
+                G.Sk.SetEntry("NeverShowTutorial", value);
+                InvokePropertyChanged("NeverShowTutorial");
+            }
         }
 
         #endregion Bindable switches

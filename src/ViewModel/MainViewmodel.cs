@@ -3320,10 +3320,9 @@ namespace MovieCut.ViewModel
                     }
 
 
-                    // The end is detected either by the ended flag or by both markers landing
-                    // exactly on the panel's width. A marker that passes that width without
-                    // equalling it does not trigger the second test.
-                    if (C._videoHasEnded || ((MovieCut.Controls.MainView.Indicator.X1 == MovieCut.Controls.MainView.VideoAudioStackPanel.Width) && (MovieCut.Controls.MainView.IndicatorEnd.X1 == MovieCut.Controls.MainView.VideoAudioStackPanel.Width)))
+                    // The end is detected either by the ended flag or by both markers reaching
+                    // or passing the panel's width.
+                    if (C._videoHasEnded || ((MovieCut.Controls.MainView.Indicator.X1 >= MovieCut.Controls.MainView.VideoAudioStackPanel.Width) && (MovieCut.Controls.MainView.IndicatorEnd.X1 >= MovieCut.Controls.MainView.VideoAudioStackPanel.Width)))
                     {
                         Stop();
                         MovieCut.Controls.MainView.Indicator.X1 = 0;
