@@ -24,9 +24,13 @@ namespace MovieCut.Utils
         /// </summary>
         public string VideoUri { get; private set; }
 
+        /// <summary>
+        /// Uploads the rendered file under the imported video's name.
+        /// </summary>
         public void UploadVideoToYoutube(string filePath)
         {
-            VideoUri = _service.Upload(filePath, Path.GetFileNameWithoutExtension(filePath), _tags, _isPublic);
+            string title = Path.GetFileNameWithoutExtension(MainHandler._currentFile);
+            VideoUri = _service.Upload(filePath, title, _tags, _isPublic);
         }
     }
 }

@@ -84,8 +84,9 @@ namespace MovieCut.Controls.Forms
                 Bgw.ProgressChanged += worker_ProgressChanged;
                 // Close is cancelled once by OnCloseWindow_AnimatingBack, which then plays the
                 // shrink animation. The worker starts right after, so the upload runs while the
-                // window animates away.
+                // window animates away. The editor counts as working until the upload ends.
                 Handle.Close();
+                C.IsWorking = true;
                 Bgw.RunWorkerAsync();
 
             }
@@ -285,17 +286,34 @@ namespace MovieCut.Controls.Forms
         }
         
         /// <summary>
-        /// BackgroundWorker raises this whether the upload finished or threw, so the status text is
-        /// hidden in both cases.
+        /// BackgroundWorker raises this whether the upload finished or threw. The status text is
+        /// hidden in both cases; a finished upload shows the video's address, a failed one hides
+        /// the progress panel and tells the user.
         /// </summary>
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
             delegate
             {
-                MainView.ProgressStateBlock.Visibility = Visibility.Collapsed;
-                if (e.Error == null) new VideoUriWindow(youtubeUploader.VideoUri).Show();
-                else AbSettings.G.log("Upload failed! " + e.Error);
+                try
+                {
+                    MainView.ProgressStateBlock.Visibility = Visibility.Collapsed;
+                    if (e.Error == null)
+                    {
+                        new VideoUriWindow(youtubeUploader.VideoUri).Show();
+                    }
+                    else
+                    {
+                        AbSettings.G.log("Upload failed! " + e.Error);
+                        C.IsWorking = false;
+                        MainView.ProgressBarPanel.Visibility = Visibility.Hidden;
+                        MessageBox.Show(Utils.Language.Instance.UploadFailed, Utils.Language.Instance.UploadFailedHint);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    AbSettings.G.log("Could not finish the upload! " + ex);
+                }
             }));
         }
 
