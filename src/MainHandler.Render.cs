@@ -20,12 +20,29 @@ namespace MovieCut
             ? " -qscale 0 -crf 12 -qp 0 -preset medium "
             : " -qscale 0 -crf 20 -qp 0 -preset faster ";
 
+        /// <summary>
+        /// Seconds over which the video fades in at its start and out at its end, in the render
+        /// and in the preview.
+        /// </summary>
+        public const double FadeSeconds = 2;
+
         // overlay positions in the order of C.ImageOverlayPosition
         private static readonly string[] OverlayPositions = { "0:0", "W-w:0", "(W-w)/2:(H-h)/2", "0:H-h", "W-w:H-h" };
 
         public static string FilterExtension(string extension)
         {
             return string.IsNullOrEmpty(extension) ? ".mp4" : extension.ToLowerInvariant();
+        }
+
+        /// <summary>
+        /// One piece of the rendered video: a range, in seconds, of one of ffmpeg's inputs.
+        /// </summary>
+        private class RenderPart
+        {
+            public int Input;
+            public MediaInfo Info;
+            public double Start;
+            public double End;
         }
 
         /// <summary>
@@ -38,38 +55,78 @@ namespace MovieCut
         /// </summary>
         public static string BuildRenderArguments(string source, MediaInfo info, string output, double rotationAngle, double brightness, double contrast, out double length)
         {
+            // The kept ranges of the source come first, then each joined video as a whole
             var inputs = new List<string> { source };
-            var parts = KeptRanges(info.Duration).Select(r => Tuple.Create(0, info, r.Item1, r.Item2)).ToList();
+            var parts = new List<RenderPart>();
+            foreach (var range in KeptRanges(info.Duration))
+            {
+                parts.Add(new RenderPart { Input = 0, Info = info, Start = range.Item1, End = range.Item2 });
+            }
             foreach (string joined in C.JoinedVideosList)
             {
                 MediaInfo joinedInfo = ReadMediaInfo(joined);
-                parts.Add(Tuple.Create(inputs.Count, joinedInfo, 0.0, joinedInfo.Duration));
+                parts.Add(new RenderPart { Input = inputs.Count, Info = joinedInfo, Start = 0, End = joinedInfo.Duration });
                 inputs.Add(joined);
             }
-            bool audio = C.NewAudioPath == null && !C.IsMuted && parts.Any(p => p.Item2.HasAudio);
+
+            // The parts' own sound is kept unless a new sound replaces it or the video is muted
+            bool audio = C.NewAudioPath == null && !C.IsMuted && parts.Any(p => p.Info.HasAudio);
+
+            // Each part is cut out and brought to the source's size and rate, then all are joined
             var graph = new StringBuilder();
             var segments = new StringBuilder();
             length = 0;
             for (int n = 0; n < parts.Count; n++)
             {
-                var p = parts[n];
-                length += p.Item4 - p.Item3;
+                RenderPart part = parts[n];
+                double partLength = part.End - part.Start;
+                length += partLength;
                 graph.AppendFormat(CultureInfo.InvariantCulture,
                     "[{0}:v]trim=start={1}:end={2},setpts=PTS-STARTPTS,scale={3}:{4},setsar=1,fps={5}[v{6}];",
-                    p.Item1, p.Item3, p.Item4, info.Width, info.Height, info.FrameRate, n);
+                    part.Input, part.Start, part.End, info.Width, info.Height, info.FrameRate, n);
+                segments.Append("[v" + n + "]");
                 if (audio)
                 {
-                    // a part without sound gets silence of its length
-                    graph.AppendFormat(CultureInfo.InvariantCulture,
-                        p.Item2.HasAudio ? "[{0}:a]atrim=start={1}:end={2},asetpts=PTS-STARTPTS[a{3}];" : "aevalsrc=0:d={4}[a{3}];",
-                        p.Item1, p.Item3, p.Item4, n, p.Item4 - p.Item3);
+                    if (part.Info.HasAudio)
+                    {
+                        graph.AppendFormat(CultureInfo.InvariantCulture, "[{0}:a]atrim=start={1}:end={2},asetpts=PTS-STARTPTS[a{3}];",
+                            part.Input, part.Start, part.End, n);
+                    }
+                    else
+                    {
+                        // a part without sound gets silence of its length
+                        graph.AppendFormat(CultureInfo.InvariantCulture, "aevalsrc=0:d={0}[a{1}];", partLength, n);
+                    }
+                    segments.Append("[a" + n + "]");
                 }
-                segments.Append("[v" + n + "]" + (audio ? "[a" + n + "]" : ""));
             }
-            graph.Append(segments).AppendFormat("concat=n={0}:a={1}[v]", parts.Count, audio ? 1 : 0).Append(audio ? "[a]" : "");
+            graph.Append(segments);
+            if (audio)
+            {
+                graph.AppendFormat("concat=n={0}:a=1[v][a]", parts.Count);
+            }
+            else
+            {
+                graph.AppendFormat("concat=n={0}:a=0[v]", parts.Count);
+            }
 
+            // The turn, in quarter turns clockwise
             int quarterTurns = ((int)Math.Round(rotationAngle / 90) % 4 + 4) % 4;
-            string video = ";[v]null" + new[] { "", ",transpose=clock", ",hflip,vflip", ",transpose=cclock" }[quarterTurns];
+            string video = ";[v]null";
+            if (quarterTurns == 1)
+            {
+                video += ",transpose=clock";
+            }
+            else if (quarterTurns == 2)
+            {
+                video += ",hflip,vflip";
+            }
+            else if (quarterTurns == 3)
+            {
+                video += ",transpose=cclock";
+            }
+
+            // The picture edits
             if (brightness != 1 || contrast != 1)
             {
                 video += string.Format(CultureInfo.InvariantCulture, ",eq=brightness={0}:contrast={1}", brightness - 1, contrast);
@@ -83,21 +140,29 @@ namespace MovieCut
                 video += "[o];[o][" + inputs.Count + ":v]overlay=" + OverlayPositions[(int)C.ImgOverlayPosition];
                 inputs.Add(C.OverlayImagePath);
             }
-            string sound = audio ? ";[a]anull" : null;
+
+            // The sound: the parts' own, a new one that ends the output with it, or none
+            string sound = null;
+            if (audio)
+            {
+                sound = ";[a]anull";
+            }
             if (C.NewAudioPath != null)
             {
                 length = Math.Min(length, ReadMediaInfo(C.NewAudioPath).Duration);
                 sound = ";[" + inputs.Count + ":a]anull";
                 inputs.Add(C.NewAudioPath);
             }
+
+            // The fades apply to picture and sound
             var fades = new List<string>();
             if (C.Instance.FadeinEnabled)
             {
-                fades.Add("fade=t=in:st=0:d=1");
+                fades.Add(string.Format(CultureInfo.InvariantCulture, "fade=t=in:st=0:d={0}", FadeSeconds));
             }
             if (C.Instance.FadeoutEnabled)
             {
-                fades.Add(string.Format(CultureInfo.InvariantCulture, "fade=t=out:st={0}:d=1", Math.Max(0, length - 1)));
+                fades.Add(string.Format(CultureInfo.InvariantCulture, "fade=t=out:st={0}:d={1}", Math.Max(0, length - FadeSeconds), FadeSeconds));
             }
             foreach (string fade in fades)
             {
@@ -107,9 +172,22 @@ namespace MovieCut
                     sound += ",a" + fade;
                 }
             }
-            graph.Append(video + ",format=yuv420p[vout]" + (sound != null ? sound + "[aout]" : ""));
+
+            // The command line: the inputs, the filter graph and what it maps to the output
+            graph.Append(video + ",format=yuv420p[vout]");
+            string soundMap = "";
+            if (sound != null)
+            {
+                graph.Append(sound + "[aout]");
+                soundMap = " -map \"[aout]\"";
+            }
+            var inputArguments = new StringBuilder();
+            foreach (string input in inputs)
+            {
+                inputArguments.Append(" -i \"" + input + "\"");
+            }
             return string.Format(CultureInfo.InvariantCulture, "-y{0} -filter_complex \"{1}\" -map \"[vout]\"{2} -t {3}{4}\"{5}\"",
-                string.Concat(inputs.Select(i => " -i \"" + i + "\"")), graph, sound != null ? " -map \"[aout]\"" : "", length, OutputQuality, output);
+                inputArguments, graph, soundMap, length, OutputQuality, output);
         }
 
         /// <summary>
@@ -133,58 +211,110 @@ namespace MovieCut
         }
 
         /// <summary>
+        /// Renders the source with the pending edits into the working folder, then copies the
+        /// finished file to output. So output may be the source itself: it is replaced only when
+        /// the render is done.
+        /// </summary>
+        public static void Save(string source, string output, double rotationAngle, double brightness, double contrast, Action<int> progress = null)
+        {
+            string rendered = Path.Combine(C.VideoWorksDirectory, "render_" + Guid.NewGuid().ToString("N") + Path.GetExtension(output));
+            Render(source, ReadMediaInfo(source), rendered, rotationAngle, brightness, contrast, progress);
+            File.Copy(rendered, output, true);
+            File.Delete(rendered);
+        }
+
+        /// <summary>
         /// Renders the loaded video with its pending edits on Bgw, showing ffmpeg's progress, then
         /// offers the saved file in ProcessEndWindow; an upload renders into the working folder
         /// and opens YoutubeUploadWindow with the file.
         /// </summary>
         public static void ExecuteFunctions(bool upload, string outputDir, string outputName)
         {
-            string source = SelectedVideoFilepath;
-            string extension = FilterExtension(Path.GetExtension(source));
-            string output = upload
-                ? Path.Combine(C.VideoWorksDirectory, "render_" + Guid.NewGuid().ToString("N") + extension)
-                : Path.Combine(outputDir, outputName + extension);
-            double rotation = MainViewmodel.Instance.RotationAngle;
-            double brightness = MainViewmodel.Instance.BrightnessValue;
-            double contrast = MainViewmodel.Instance.ContrastValue;
-
-            var worker = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
-            worker.DoWork += (s, e) => Render(source, ReadMediaInfo(source), output, rotation, brightness, contrast, worker.ReportProgress);
-            worker.ProgressChanged += (s, e) =>
+            try
             {
-                MainView.ProcessProgress.Value = e.ProgressPercentage;
-                MainView.ProgressPercentageText.Text = e.ProgressPercentage + " %";
-            };
-            worker.RunWorkerCompleted += (s, e) =>
-            {
-                C.IsWorking = false;
-                C.Instance.FunctionsPanelEnabled = true;
-                MainView.ProgressBarPanel.Visibility = Visibility.Hidden;
-                MainView.ProgressStateBlock.Visibility = Visibility.Hidden;
-                if (e.Error != null)
+                string source = SelectedVideoFilepath;
+                string extension = FilterExtension(Path.GetExtension(source));
+                string output;
+                if (upload)
                 {
-                    G.log("Could not render " + source + " to " + output + ": " + e.Error);
-                    C.Instance.SetChangePending();
-                    MessageBox.Show(Utils.Language.Instance.FileNotAvailable, Utils.Language.Instance.FileNotAvailableHint);
-                }
-                else if (upload)
-                {
-                    new YoutubeUploadWindow(output).Show();
+                    output = Path.Combine(C.VideoWorksDirectory, "render_" + Guid.NewGuid().ToString("N") + extension);
                 }
                 else
                 {
-                    new ProcessEndWindow(output).ShowDialog();
+                    output = Path.Combine(outputDir, outputName + extension);
                 }
-            };
+                double rotation = MainViewmodel.Instance.RotationAngle;
+                double brightness = MainViewmodel.Instance.BrightnessValue;
+                double contrast = MainViewmodel.Instance.ContrastValue;
 
-            C.IsWorking = true;
-            MainView.ProcessProgress.Value = 0;
-            MainView.ProgressPercentageText.Text = "0 %";
-            MainView.ProgressBarPanel.Visibility = Visibility.Visible;
-            MainView.ProcessProgress.Visibility = Visibility.Visible;
-            MainView.ProgressPercentageText.Visibility = Visibility.Visible;
-            Bgw = worker;
-            worker.RunWorkerAsync();
+                var worker = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
+                worker.DoWork += (s, e) =>
+                {
+                    if (upload)
+                    {
+                        Render(source, ReadMediaInfo(source), output, rotation, brightness, contrast, worker.ReportProgress);
+                    }
+                    else
+                    {
+                        Save(source, output, rotation, brightness, contrast, worker.ReportProgress);
+                    }
+                };
+                worker.ProgressChanged += (s, e) =>
+                {
+                    try
+                    {
+                        MainView.ProcessProgress.Value = e.ProgressPercentage;
+                        MainView.ProgressPercentageText.Text = e.ProgressPercentage + " %";
+                    }
+                    catch (Exception ex)
+                    {
+                        G.log("Could not show the render progress! " + ex);
+                    }
+                };
+                worker.RunWorkerCompleted += (s, e) =>
+                {
+                    try
+                    {
+                        C.IsWorking = false;
+                        C.Instance.FunctionsPanelEnabled = true;
+                        MainView.ProgressBarPanel.Visibility = Visibility.Hidden;
+                        MainView.ProgressStateBlock.Visibility = Visibility.Hidden;
+                        if (e.Error != null)
+                        {
+                            G.log("Could not render " + source + " to " + output + ": " + e.Error);
+                            C.Instance.SetChangePending();
+                            MessageBox.Show(Utils.Language.Instance.FileNotAvailable, Utils.Language.Instance.FileNotAvailableHint);
+                        }
+                        else if (upload)
+                        {
+                            new YoutubeUploadWindow(output).Show();
+                        }
+                        else
+                        {
+                            new ProcessEndWindow(output).ShowDialog();
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        G.log("Could not finish the render! " + ex);
+                    }
+                };
+
+                C.IsWorking = true;
+                MainView.ProcessProgress.Value = 0;
+                MainView.ProgressPercentageText.Text = "0 %";
+                MainView.ProgressBarPanel.Visibility = Visibility.Visible;
+                MainView.ProcessProgress.Visibility = Visibility.Visible;
+                MainView.ProgressPercentageText.Visibility = Visibility.Visible;
+                Bgw = worker;
+                worker.RunWorkerAsync();
+            }
+            catch (Exception ex)
+            {
+                G.log("Could not start the render! " + ex);
+                C.IsWorking = false;
+                C.Instance.FunctionsPanelEnabled = true;
+            }
         }
 
         /// <summary>
@@ -194,40 +324,59 @@ namespace MovieCut
         /// </summary>
         public static void ResetSettings(bool removeVideo, bool keepOutput)
         {
-            MainViewmodel._timer.Stop();
-            VlcMovieCutter.Stop();
-            MainView.AudioPlayer.Stop();
-            MainView.AudioPlayer.Source = null;
-            MainView.AudioTracePanel.Visibility = Visibility.Hidden;
-            MainView.AudioRecordPanel.Visibility = Visibility.Hidden;
-            MainView.JoinedVideos.Children.Clear();
-            MainViewmodel.Instance.RotationAngle = 0;
-            MainViewmodel.Instance.BrightnessValue = 1;
-            MainViewmodel.Instance.ContrastValue = 1;
-            MainViewmodel.ChangeOverlayButtonCaption(true);
-            OverlayViewmodel.UnsetOverlayImagePath();
-            ClearEdits(keepOutput);
-            if (removeVideo)
+            try
             {
-                C.HasAddedVideo = false;
-                SelectedVideoFilepath = null;
-                C.VideoSourcePath = null;
-                MainView.realVideoDuration = 0;
-                MainView.StartFrame.Source = null;
-            }
+                MainViewmodel._timer.Stop();
+                VlcMovieCutter.Stop();
+                MainView.AudioPlayer.Stop();
+                MainView.AudioPlayer.Source = null;
+                MainView.AudioTracePanel.Visibility = Visibility.Hidden;
+                MainView.AudioRecordPanel.Visibility = Visibility.Hidden;
+                MainView.JoinedVideos.Children.Clear();
+                MainViewmodel.Instance.RotationAngle = 0;
+                MainViewmodel.Instance.BrightnessValue = 1;
+                MainViewmodel.Instance.ContrastValue = 1;
+                MainViewmodel.ChangeOverlayButtonCaption(true);
+                OverlayViewmodel.UnsetOverlayImagePath();
+                ClearEdits(keepOutput);
+                if (removeVideo)
+                {
+                    C.HasAddedVideo = false;
+                    SelectedVideoFilepath = null;
+                    C.VideoSourcePath = null;
+                    MainView.realVideoDuration = 0;
+                    MainView.StartFrame.Source = null;
+                }
 
-            MainView.UpdateTimeline(MainView.realVideoDuration);
-            MainView.IndicatorBeginTime.Text = MainView.IndicatorEndTime.Text = MainView.RuntimeView.Text = TimeSpan.Zero.ToString("g");
-            MainView.StartFrame.Visibility = C.HasAddedVideo ? Visibility.Visible : Visibility.Hidden;
-            MainViewmodel.Instance.HasVideo = C.HasAddedVideo;
-            MainViewmodel.Instance.ButtonEnabled = C.HasAddedVideo;
-            MainViewmodel.Instance.OverlayButtonEnabled = C.HasAddedVideo;
-            C.Instance.CanOperatePlay = C.HasAddedVideo;
-            C.Instance.FunctionsPanelEnabled = C.HasAddedVideo;
-            C.Instance.FadeinBoxActiv = C.Instance.FadeoutBoxActiv = C.HasAddedVideo;
-            if (C.HasAddedVideo)
+                // The timeline and the controls show the video as imported, or no video
+                MainView.UpdateTimeline(MainView.realVideoDuration);
+                string zero = TimeSpan.Zero.ToString("g");
+                MainView.IndicatorBeginTime.Text = zero;
+                MainView.IndicatorEndTime.Text = zero;
+                MainView.RuntimeView.Text = zero;
+                if (C.HasAddedVideo)
+                {
+                    MainView.StartFrame.Visibility = Visibility.Visible;
+                }
+                else
+                {
+                    MainView.StartFrame.Visibility = Visibility.Hidden;
+                }
+                MainViewmodel.Instance.HasVideo = C.HasAddedVideo;
+                MainViewmodel.Instance.ButtonEnabled = C.HasAddedVideo;
+                MainViewmodel.Instance.OverlayButtonEnabled = C.HasAddedVideo;
+                C.Instance.CanOperatePlay = C.HasAddedVideo;
+                C.Instance.FunctionsPanelEnabled = C.HasAddedVideo;
+                C.Instance.FadeinBoxActiv = C.HasAddedVideo;
+                C.Instance.FadeoutBoxActiv = C.HasAddedVideo;
+                if (C.HasAddedVideo)
+                {
+                    ExtractThumbnails(1);
+                }
+            }
+            catch (Exception ex)
             {
-                ExtractThumbnails(1);
+                G.log("Could not reset the settings! " + ex);
             }
         }
 
@@ -241,16 +390,28 @@ namespace MovieCut
             C.ActualCutoutPositions.Clear();
             C.ActualTrimSeconds.Clear();
             C.JoinedVideosList.Clear();
-            C.IsCutOut = C.IsTrim = C.IsCombined = C._isStoppedUnderCutout = false;
-            C.CutoutDuration = C.DurationAfterTrim = C.Mp3Duration = 0;
+            C.IsCutOut = false;
+            C.IsTrim = false;
+            C.IsCombined = false;
+            C._isStoppedUnderCutout = false;
+            C.CutoutDuration = 0;
+            C.DurationAfterTrim = 0;
+            C.Mp3Duration = 0;
             C.SecondsGapAfterEditing = C.SecondsGap;
             C.PositionPaused = -1;
             C._lastUsedOperation = null;
-            C.IsImageOverlaySet = C.HasExecutedSepia = false;
-            C.OverlayImagePath = C.NewAudioPath = null;
-            C.IsMuted = C.HasAudioOnTheFly = C.HasDifferentDuration = false;
-            C.Instance.FadeinEnabled = C.Instance.FadeoutEnabled = false;
-            C.Instance.CanExecuteFunctions = C.Instance.ChangePending = C.Instance.UndoButtonEnabled = false;
+            C.IsImageOverlaySet = false;
+            C.HasExecutedSepia = false;
+            C.OverlayImagePath = null;
+            C.NewAudioPath = null;
+            C.IsMuted = false;
+            C.HasAudioOnTheFly = false;
+            C.HasDifferentDuration = false;
+            C.Instance.FadeinEnabled = false;
+            C.Instance.FadeoutEnabled = false;
+            C.Instance.CanExecuteFunctions = false;
+            C.Instance.ChangePending = false;
+            C.Instance.UndoButtonEnabled = false;
             if (!keepOutput && Directory.Exists(C.VideoWorksDirectory))
             {
                 foreach (string file in Directory.GetFiles(C.VideoWorksDirectory, "render_*"))

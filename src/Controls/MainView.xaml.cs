@@ -58,11 +58,6 @@ namespace MovieCut.Controls
         }
 
         /// <summary>
-        /// Seconds over which the preview fades in at the start and out at the end.
-        /// </summary>
-        private const double FadeSeconds = 2;
-
-        /// <summary>
         /// The source's duration in seconds.
         /// </summary>
         public static double realVideoDuration;
@@ -108,14 +103,32 @@ namespace MovieCut.Controls
         /// </summary>
         private void OnPlayTick(object sender, EventArgs e)
         {
-            var player = MainHandler.VlcMovieCutter.GetVideoPlayer();
-            double gap = PixelsPerSecond;
-            double played = Indicator.X1 / gap;
-            RuntimeView.Text = TimeSpan.FromSeconds(Math.Round(played)).ToString("g");
-            if (player.IsPlaying && (C.Instance.FadeinEnabled || C.Instance.FadeoutEnabled))
+            try
             {
-                double fade = Math.Min(C.Instance.FadeinEnabled ? played : FadeSeconds, C.Instance.FadeoutEnabled ? Timeline.ActualWidth / gap - played : FadeSeconds);
-                player.Adjust.Brightness = (float)(Math.Max(0, Math.Min(1, fade / FadeSeconds)) * MainViewmodel.Instance.BrightnessValue);
+                var player = MainHandler.VlcMovieCutter.GetVideoPlayer();
+                double gap = PixelsPerSecond;
+                double played = Indicator.X1 / gap;
+                RuntimeView.Text = TimeSpan.FromSeconds(Math.Round(played)).ToString("g");
+                if (player.IsPlaying && (C.Instance.FadeinEnabled || C.Instance.FadeoutEnabled))
+                {
+                    // Seconds to the nearer end that fades; a full fade length where none does
+                    double fromStart = MainHandler.FadeSeconds;
+                    if (C.Instance.FadeinEnabled)
+                    {
+                        fromStart = played;
+                    }
+                    double toEnd = MainHandler.FadeSeconds;
+                    if (C.Instance.FadeoutEnabled)
+                    {
+                        toEnd = Timeline.ActualWidth / gap - played;
+                    }
+                    double share = Math.Max(0, Math.Min(1, Math.Min(fromStart, toEnd) / MainHandler.FadeSeconds));
+                    player.Adjust.Brightness = (float)(share * MainViewmodel.Instance.BrightnessValue);
+                }
+            }
+            catch (Exception ex)
+            {
+                G.log("Could not show the played time! " + ex);
             }
         }
 
@@ -124,7 +137,14 @@ namespace MovieCut.Controls
         /// </summary>
         private static double PixelsPerSecond
         {
-            get { return C.IsCutOut || C.IsTrim || C.IsCombined ? C.SecondsGapAfterEditing : C.SecondsGap; }
+            get
+            {
+                if (C.IsCutOut || C.IsTrim || C.IsCombined)
+                {
+                    return C.SecondsGapAfterEditing;
+                }
+                return C.SecondsGap;
+            }
         }
 
         /// <summary>
@@ -134,8 +154,10 @@ namespace MovieCut.Controls
         /// </summary>
         public static void UpdateTimeline(double seconds)
         {
-            Indicator.X1 = Indicator.X2 = 0;
-            IndicatorEnd.X1 = IndicatorEnd.X2 = 0;
+            Indicator.X1 = 0;
+            Indicator.X2 = 0;
+            IndicatorEnd.X1 = 0;
+            IndicatorEnd.X2 = 0;
             SelectedRangeCanvas.Width = 0;
             _selectionWidthInCoordinates = 0;
             SelectedDuration = TimeSpan.Zero;
@@ -149,19 +171,40 @@ namespace MovieCut.Controls
         /// </summary>
         private void OnVolumeChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            if (C.NewAudioPath != null)
+            try
             {
-                AudioPlayer.Volume = e.NewValue / 100;
+                if (C.NewAudioPath != null)
+                {
+                    AudioPlayer.Volume = e.NewValue / 100;
+                }
+                else if (MainHandler.VlcMovieCutter != null && !C.IsMuted)
+                {
+                    MainHandler.VlcMovieCutter.GetVideoPlayer().Volume = (int)e.NewValue;
+                }
             }
-            else if (MainHandler.VlcMovieCutter != null && !C.IsMuted)
+            catch (Exception ex)
             {
-                MainHandler.VlcMovieCutter.GetVideoPlayer().Volume = (int)e.NewValue;
+                G.log("Could not change the volume! " + ex);
             }
         }
 
+        /// <summary>
+        /// Unloads the video, except while a render or an upload still uses its files.
+        /// </summary>
         private void OnRemoveVideo(object sender, RoutedEventArgs e)
         {
-            MainHandler.ResetSettings(true, false);
+            try
+            {
+                if (C.IsWorking)
+                {
+                    return;
+                }
+                MainHandler.ResetSettings(true, false);
+            }
+            catch (Exception ex)
+            {
+                G.log("Could not remove the video! " + ex);
+            }
         }
 
         /// <summary>
@@ -169,38 +212,66 @@ namespace MovieCut.Controls
         /// </summary>
         private void OnUpload(object sender, RoutedEventArgs e)
         {
-            C._uploadButtonLoaction = UploadBtn.PointToScreen(new Point(0, 0));
+            try
+            {
+                C._uploadButtonLoaction = UploadBtn.PointToScreen(new Point(0, 0));
+            }
+            catch (Exception ex)
+            {
+                G.log("Could not find the upload button's place! " + ex);
+            }
         }
 
         private void OnTimelineMouseDown(object sender, MouseButtonEventArgs e)
         {
-            if (!C.HasAddedVideo || C.IsWorking || MainHandler.VlcMovieCutter.GetVideoPlayer().IsPlaying)
+            try
             {
-                return;
+                if (!C.HasAddedVideo || C.IsWorking || MainHandler.VlcMovieCutter.GetVideoPlayer().IsPlaying)
+                {
+                    return;
+                }
+                _selectionStartX = Math.Max(0, e.GetPosition(Timeline).X);
+                Timeline.CaptureMouse();
+                SetSelection(_selectionStartX, _selectionStartX);
             }
-            _selectionStartX = Math.Max(0, e.GetPosition(Timeline).X);
-            Timeline.CaptureMouse();
-            SetSelection(_selectionStartX, _selectionStartX);
+            catch (Exception ex)
+            {
+                G.log("Could not start the selection! " + ex);
+            }
         }
 
         private void OnTimelineMouseMove(object sender, MouseEventArgs e)
         {
-            if (_selectionStartX >= 0 && e.LeftButton == MouseButtonState.Pressed)
+            try
             {
-                SetSelection(_selectionStartX, e.GetPosition(Timeline).X);
+                if (_selectionStartX >= 0 && e.LeftButton == MouseButtonState.Pressed)
+                {
+                    SetSelection(_selectionStartX, e.GetPosition(Timeline).X);
+                }
+            }
+            catch (Exception ex)
+            {
+                G.log("Could not move the selection! " + ex);
             }
         }
 
         private void OnTimelineMouseUp(object sender, MouseButtonEventArgs e)
         {
-            if (_selectionStartX < 0)
+            try
             {
-                return;
+                if (_selectionStartX < 0)
+                {
+                    return;
+                }
+                Timeline.ReleaseMouseCapture();
+                SetSelection(_selectionStartX, e.GetPosition(Timeline).X);
+                _selectionStartX = -1;
+                StartFrame.Visibility = Visibility.Hidden;
             }
-            Timeline.ReleaseMouseCapture();
-            SetSelection(_selectionStartX, e.GetPosition(Timeline).X);
-            _selectionStartX = -1;
-            StartFrame.Visibility = Visibility.Hidden;
+            catch (Exception ex)
+            {
+                G.log("Could not end the selection! " + ex);
+            }
         }
 
         /// <summary>
@@ -209,36 +280,48 @@ namespace MovieCut.Controls
         /// </summary>
         private void SetSelection(double fromX, double toX)
         {
-            double width = Timeline.ActualWidth;
-            double begin = Math.Max(0, Math.Min(Math.Min(fromX, toX), width));
-            double end = Math.Max(0, Math.Min(Math.Max(fromX, toX), width));
-
-            Indicator.X1 = Indicator.X2 = begin;
-            IndicatorEnd.X1 = IndicatorEnd.X2 = end;
-            _selectionWidthInCoordinates = end - begin;
-            SelectedRangeCanvas.Margin = new Thickness(begin, 25, 0, 0);
-            SelectedRangeCanvas.Width = _selectionWidthInCoordinates;
-
-            double secondsPerPixel = 1 / PixelsPerSecond;
-            StartPosition = TimeSpan.FromSeconds(MainHandler.EditedToSourceSeconds(begin * secondsPerPixel, realVideoDuration));
-            EndPosition = TimeSpan.FromSeconds(MainHandler.EditedToSourceSeconds(end * secondsPerPixel, realVideoDuration));
-            SelectedDuration = EndPosition - StartPosition;
-
-            IndicatorBeginTime.Text = TimeSpan.FromSeconds(Math.Round(begin * secondsPerPixel, 3)).ToString("g");
-            IndicatorEndTime.Text = TimeSpan.FromSeconds(Math.Round(end * secondsPerPixel, 3)).ToString("g");
-
-            if (C.IsCutOut && realVideoDuration > 0)
+            try
             {
-                C.BeginPositionIndex = StartPosition.TotalSeconds / realVideoDuration;
-                C.ReferenceIndicatorCoordinate = begin;
-                C.EndPositionIndex = EndPosition.TotalSeconds / realVideoDuration;
-                C.ReferenceIndicatorEndCoordinate = end;
+                double width = Timeline.ActualWidth;
+                double begin = Math.Max(0, Math.Min(Math.Min(fromX, toX), width));
+                double end = Math.Max(0, Math.Min(Math.Max(fromX, toX), width));
+
+                Indicator.X1 = begin;
+                Indicator.X2 = begin;
+                IndicatorEnd.X1 = end;
+                IndicatorEnd.X2 = end;
+                _selectionWidthInCoordinates = end - begin;
+                SelectedRangeCanvas.Margin = new Thickness(begin, 25, 0, 0);
+                SelectedRangeCanvas.Width = _selectionWidthInCoordinates;
+
+                // The markers' seconds on the edited timeline, and in the source
+                double secondsPerPixel = 1 / PixelsPerSecond;
+                double beginSeconds = begin * secondsPerPixel;
+                double endSeconds = end * secondsPerPixel;
+                StartPosition = TimeSpan.FromSeconds(MainHandler.EditedToSourceSeconds(beginSeconds, realVideoDuration));
+                EndPosition = TimeSpan.FromSeconds(MainHandler.EditedToSourceSeconds(endSeconds, realVideoDuration));
+                SelectedDuration = EndPosition - StartPosition;
+
+                IndicatorBeginTime.Text = TimeSpan.FromSeconds(Math.Round(beginSeconds, 3)).ToString("g");
+                IndicatorEndTime.Text = TimeSpan.FromSeconds(Math.Round(endSeconds, 3)).ToString("g");
+
+                if (C.IsCutOut && realVideoDuration > 0)
+                {
+                    C.BeginPositionIndex = StartPosition.TotalSeconds / realVideoDuration;
+                    C.ReferenceIndicatorCoordinate = begin;
+                    C.EndPositionIndex = EndPosition.TotalSeconds / realVideoDuration;
+                    C.ReferenceIndicatorEndCoordinate = end;
+                }
+
+                if (realVideoDuration > 0)
+                {
+                    MainHandler.VlcMovieCutter.GetVideoPlayer().Position = (float)(StartPosition.TotalSeconds / realVideoDuration);
+                    C.PositionPaused = MainHandler.VlcMovieCutter.GetVideoPlayer().Position;
+                }
             }
-
-            if (realVideoDuration > 0)
+            catch (Exception ex)
             {
-                MainHandler.VlcMovieCutter.GetVideoPlayer().Position = (float)(StartPosition.TotalSeconds / realVideoDuration);
-                C.PositionPaused = MainHandler.VlcMovieCutter.GetVideoPlayer().Position;
+                G.log("Could not set the selection! " + ex);
             }
         }
     }

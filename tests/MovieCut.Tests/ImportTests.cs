@@ -45,7 +45,9 @@ namespace MovieCut.Tests
             try
             {
                 // Keep 2..8 of 10 s, trim 3..4 inside it: the edited timeline is 2..3 then 4..8.
-                C.IsCutOut = C.IsTrim = C.IsCombined = true;
+                C.IsCutOut = true;
+                C.IsTrim = true;
+                C.IsCombined = true;
                 C.ExecutionArgs["combined"] = true;
                 C.ActualCutoutPositions.Add(0.2, 0.8);
                 C.ActualTrimSeconds.Add(3, 4);
@@ -56,7 +58,9 @@ namespace MovieCut.Tests
             }
             finally
             {
-                C.IsCutOut = C.IsTrim = C.IsCombined = false;
+                C.IsCutOut = false;
+                C.IsTrim = false;
+                C.IsCombined = false;
                 C.ExecutionArgs.Clear();
                 C.ActualCutoutPositions.Clear();
                 C.ActualTrimSeconds.Clear();
