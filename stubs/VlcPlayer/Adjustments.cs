@@ -4,6 +4,5 @@ namespace VlcPlayer
     public class Adjustments
     {
         public float Brightness { get; set; } = 1f;
-        public float Contrast { get; set; } = 1f;
     }
 }

@@ -1,6 +1,8 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using AbSettings;
 using MovieCut.ViewModel;
 
 namespace MovieCut.Controls.Forms
@@ -70,36 +72,66 @@ namespace MovieCut.Controls.Forms
 
         private void OnBrowse(object sender, RoutedEventArgs e)
         {
-            var dlg = new System.Windows.Forms.OpenFileDialog { Filter = "Image files|*.png;*.jpg;*.jpeg;*.bmp;*.gif" };
-            if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            try
             {
-                OverlayViewmodel.SelectedImagePath = dlg.FileName;
-                OverlayImagePathTextBlock.Text = dlg.FileName;
+                var dlg = new System.Windows.Forms.OpenFileDialog { Filter = "Image files|*.png;*.jpg;*.jpeg;*.bmp;*.gif" };
+                if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                {
+                    OverlayViewmodel.SelectedImagePath = dlg.FileName;
+                    OverlayImagePathTextBlock.Text = dlg.FileName;
+                }
+            }
+            catch (Exception ex)
+            {
+                G.log("Could not pick the overlay image! " + ex);
             }
         }
 
         private void OnPickPosition(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
-            var panel = e.Source as StackPanel;
-            if (panel != null)
+            try
             {
-                OverlayViewmodel.SelectedPosition = (C.ImageOverlayPosition)System.Enum.Parse(typeof(C.ImageOverlayPosition), panel.Name.Replace("Panel", ""));
-                SelectPositionPanel(panel.Name);
+                // The panel's name without "Panel" is the position's name
+                var panel = e.Source as StackPanel;
+                if (panel != null)
+                {
+                    string positionName = panel.Name.Replace("Panel", "");
+                    OverlayViewmodel.SelectedPosition = (C.ImageOverlayPosition)Enum.Parse(typeof(C.ImageOverlayPosition), positionName);
+                    SelectPositionPanel(panel.Name);
+                }
+            }
+            catch (Exception ex)
+            {
+                G.log("Could not pick the overlay position! " + ex);
             }
         }
 
         private void OnConfirm(object sender, RoutedEventArgs e)
         {
-            if (OverlayViewmodel.ConfirmOverlay())
+            try
             {
-                MainViewmodel.ChangeOverlayButtonCaption(false);
-                Close();
+                if (OverlayViewmodel.ConfirmOverlay())
+                {
+                    MainViewmodel.ChangeOverlayButtonCaption(false);
+                    Close();
+                }
+            }
+            catch (Exception ex)
+            {
+                G.log("Could not set the overlay! " + ex);
             }
         }
 
         private void OnCancel(object sender, RoutedEventArgs e)
         {
-            Close();
+            try
+            {
+                Close();
+            }
+            catch (Exception ex)
+            {
+                G.log("Could not close the overlay window! " + ex);
+            }
         }
 
         /// <summary>

@@ -444,9 +444,16 @@ namespace MovieCut.Controls.Forms
 
         void OnCloseWindow(object sender, RoutedEventArgs routedEventArgs)
         {
-            // m_window_Closing asks before dropping unsaved edits, stops a running render, saves
-            // the window's place and shows TestVersionWindow.
-            Handle.Close();
+            try
+            {
+                // m_window_Closing asks before dropping unsaved edits, stops a running render,
+                // saves the window's place and shows TestVersionWindow.
+                Handle.Close();
+            }
+            catch (Exception ex)
+            {
+                G.log("Could not close the window! " + ex);
+            }
         }
 
 
@@ -490,14 +497,28 @@ namespace MovieCut.Controls.Forms
 
         void OnUpgrade(object sender, RoutedEventArgs e)
         {
-            IxtaBex.IxtaBexDialog upgradeDialog = new IxtaBex.IxtaBexDialog { Owner = this };
-            upgradeDialog.ShowDialog();
+            try
+            {
+                IxtaBex.IxtaBexDialog upgradeDialog = new IxtaBex.IxtaBexDialog { Owner = this };
+                upgradeDialog.ShowDialog();
+            }
+            catch (Exception ex)
+            {
+                G.log("Could not show the upgrade dialog! " + ex);
+            }
         }
 
         void OnShowTutorial(object sender, RoutedEventArgs e)
         {
-            TutorialWindow winTutorial = new TutorialWindow();
-            winTutorial.ShowDialog();
+            try
+            {
+                TutorialWindow winTutorial = new TutorialWindow();
+                winTutorial.ShowDialog();
+            }
+            catch (Exception ex)
+            {
+                G.log("Could not show the tutorial! " + ex);
+            }
         }
 
         /// <summary>

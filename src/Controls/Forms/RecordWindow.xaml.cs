@@ -30,23 +30,31 @@ namespace MovieCut.Controls.Forms
             RecordProgress.Maximum = durationSeconds;
             _timer.Tick += (s, e) =>
             {
-                RecordProgress.Value = (DateTime.Now - _started).TotalSeconds;
-                if (RecordProgress.Value >= _durationSeconds)
+                try
                 {
-                    StopRecording();
+                    RecordProgress.Value = (DateTime.Now - _started).TotalSeconds;
+                    if (RecordProgress.Value >= _durationSeconds)
+                    {
+                        StopRecording();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    G.log("Could not show the recording's progress! " + ex);
                 }
             };
         }
 
         private void OnRecord(object sender, RoutedEventArgs e)
         {
-            if (_waveIn != null)
-            {
-                StopRecording();
-                return;
-            }
             try
             {
+                // A second click ends the recording
+                if (_waveIn != null)
+                {
+                    StopRecording();
+                    return;
+                }
                 MainHandler.CreateFolderStructure();
                 _wavPath = Path.Combine(C.VideoWorksDirectory, "record_" + Guid.NewGuid().ToString("N") + ".wav");
                 _waveIn = new WaveInEvent { WaveFormat = new WaveFormat(44100, 1) };
@@ -73,15 +81,17 @@ namespace MovieCut.Controls.Forms
             }
         }
 
+        /// <summary>
+        /// The finished recording becomes an MP3 that replaces the video's sound.
+        /// </summary>
         private void OnRecordingStopped(object sender, StoppedEventArgs e)
         {
-            _writer.Dispose();
-            _waveIn.Dispose();
-            _waveIn = null;
             try
             {
+                _writer.Dispose();
+                _waveIn.Dispose();
+                _waveIn = null;
                 MainViewmodel.AddTrace(MainHandler.ConvertToMp3(_wavPath));
-                C.HasAudioOnTheFly = true;
                 Close();
             }
             catch (Exception ex)
@@ -92,7 +102,14 @@ namespace MovieCut.Controls.Forms
 
         private void OnClosing(object sender, CancelEventArgs e)
         {
-            StopRecording();
+            try
+            {
+                StopRecording();
+            }
+            catch (Exception ex)
+            {
+                G.log("Could not stop recording! " + ex);
+            }
         }
     }
 }
