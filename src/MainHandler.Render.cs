@@ -211,13 +211,21 @@ namespace MovieCut
         }
 
         /// <summary>
+        /// A new file in the working folder for a render; ClearEdits deletes these files.
+        /// </summary>
+        private static string NewRenderPath(string extension)
+        {
+            return Path.Combine(C.VideoWorksDirectory, "render_" + Guid.NewGuid().ToString("N") + extension);
+        }
+
+        /// <summary>
         /// Renders the source with the pending edits into the working folder, then copies the
         /// finished file to output. So output may be the source itself: it is replaced only when
         /// the render is done.
         /// </summary>
         public static void Save(string source, string output, double rotationAngle, double brightness, double contrast, Action<int> progress = null)
         {
-            string rendered = Path.Combine(C.VideoWorksDirectory, "render_" + Guid.NewGuid().ToString("N") + Path.GetExtension(output));
+            string rendered = NewRenderPath(Path.GetExtension(output));
             Render(source, ReadMediaInfo(source), rendered, rotationAngle, brightness, contrast, progress);
             File.Copy(rendered, output, true);
             File.Delete(rendered);
@@ -237,7 +245,7 @@ namespace MovieCut
                 string output;
                 if (upload)
                 {
-                    output = Path.Combine(C.VideoWorksDirectory, "render_" + Guid.NewGuid().ToString("N") + extension);
+                    output = NewRenderPath(extension);
                 }
                 else
                 {
