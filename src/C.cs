@@ -336,7 +336,7 @@ namespace MovieCut
 
         public bool NeverShowTutorial
         {
-            get { return G.Sk.GetValue("NeverShowTutorial", true); }
+            get { return G.Sk.GetValue("NeverShowTutorial", false); }
             set
             {
                 G.Sk.SetEntry("NeverShowTutorial", value);

@@ -331,7 +331,7 @@ namespace MovieCut.Controls.Forms
             // install day.
             bool firstInstalledToday = firstInstalledDatetime.Date == DateTime.Now.Date;
 
-            if (firstInstalledToday && C.Instance.NeverShowTutorial == true && C.Instance.IsFirstTimeInstalled == true)
+            if (firstInstalledToday && C.Instance.NeverShowTutorial == false && C.Instance.IsFirstTimeInstalled == true)
             {
                 // The flag is cleared before the dialog opens, so the tutorial shows at most once.
                 C.Instance.IsFirstTimeInstalled = false;

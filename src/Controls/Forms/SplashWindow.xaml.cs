@@ -27,7 +27,10 @@ namespace MovieCut.Controls.Forms
         public static void CloseForm()
         {
             if (WindowLoading == null) return;
-            WindowLoading.Close();
+            // The splash belongs to its own thread, so it is closed through that thread's
+            // dispatcher.
+            SplashWindow splash = WindowLoading;
+            splash.Dispatcher.Invoke(new System.Action(splash.Close));
             // Clearing the reference makes repeated calls harmless and lets ShowPreloader open a
             // new splash.
             WindowLoading = null;
@@ -52,7 +55,11 @@ namespace MovieCut.Controls.Forms
                 // This blocks, pumping messages for the window on this thread until shutdown.
                 Dispatcher.Run();
             });
-            ShowForm();
+            // A WPF window needs a single-threaded apartment; as a background thread it cannot
+            // keep the program alive.
+            mThread.SetApartmentState(ApartmentState.STA);
+            mThread.IsBackground = true;
+            mThread.Start();
         }
     }
 }
