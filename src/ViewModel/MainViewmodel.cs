@@ -404,7 +404,7 @@ namespace MovieCut.ViewModel
 
                     }
 
-                    if (C.IsCutOut)
+                    else if (C.IsCutOut)
                     {
                         if (C.PositionPaused != -1)
                             _vlcMovieCutter.GetVideoPlayer().Position = C.PositionPaused;
@@ -759,7 +759,8 @@ namespace MovieCut.ViewModel
             {
                 // The first call caches the volume and slider position and sets them to 0. The
                 // next call restores them. A replacement soundtrack is muted in its own player
-                // instead of in the video.
+                // instead of in the video, and gets its volume back from the slider (0 to 100) as
+                // the player's 0 to 1.
                 if (!_isMuted)
                 {
                     if (MainHandler.VlcMovieCutter.GetVideoPlayer().CurrentMedia != null)
@@ -820,7 +821,7 @@ namespace MovieCut.ViewModel
                         {
                             if (C.NewAudioPath != null)
                             {
-                                MovieCut.Controls.MainView.AudioPlayer.Volume = _volumeCached;
+                                MovieCut.Controls.MainView.AudioPlayer.Volume = _volumeSliderPosition / 100;
                             }
                             else
                             {
@@ -842,7 +843,7 @@ namespace MovieCut.ViewModel
                         {
                             if (C.NewAudioPath != null)
                             {
-                                MovieCut.Controls.MainView.AudioPlayer.Volume  = _volumeCached;
+                                MovieCut.Controls.MainView.AudioPlayer.Volume = _volumeSliderPosition / 100;
                             }
                             else
                             {
@@ -939,21 +940,21 @@ namespace MovieCut.ViewModel
                             MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
                             MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
 
-                            // The marker's pixel offset is scaled by the ratio of new to old time,
-                            // which keeps pixels proportional to time. Example: 100 px at 2000 ms
-                            // moved to 2040 ms gives 100 * 2040 / 2000 = 102 px.
-                            var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                            // The new time is turned back into pixels of the edited timeline, so
+                            // a marker at 0 px moves as well. Example: 2040 ms at 50 px per second
+                            // gives 102 px.
+                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
 
                             MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
                             MovieCut.Controls.MainView.IndicatorEnd.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.IndicatorEnd.X2 = newPositionToSet;
 
-                            // The player position is scaled by the same ratio as the marker, so it
-                            // stays in step with the timeline.
+                            // The player moves by the same time as the marker, so it stays in
+                            // step with the timeline.
                             MainHandler.VlcMovieCutter.GetVideoPlayer().Position =
-                                (float)(MainHandler.VlcMovieCutter.GetVideoPlayer().Position *
-                                (newPositionToSet/oldPosition));
+                                (float)(MainHandler.VlcMovieCutter.GetVideoPlayer().Position +
+                                TimeSpan.FromMilliseconds(newIndicatorPositionIncrease - oldIndicatorXInSeconds).TotalSeconds / MovieCut.Controls.MainView.realVideoDuration);
                         }
 
                         else if (C.IsTrim && !C.IsCutOut && !C.IsCombined)
@@ -969,7 +970,7 @@ namespace MovieCut.ViewModel
                             MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
                             MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
                             
-                            var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
 
 
                             
@@ -1011,7 +1012,7 @@ namespace MovieCut.ViewModel
                             MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
                             MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
 
-                            var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
 
                             MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
@@ -1080,16 +1081,16 @@ namespace MovieCut.ViewModel
 
                                 MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
 
-                                var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                                var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
 
                                 MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                                 MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
 
-                                // In a split selection under cut-out, the begin position is scaled
-                                // from the reference pair, not recomputed from the timeline. The
-                                // reference coordinate must not be 0.
+                                // In a split selection under cut-out, the begin position is moved
+                                // from the reference pair by the marker's offset in seconds, not
+                                // recomputed from the timeline.
                                 var cutoutPositionOnVideo = C.BeginPositionIndex;
-                                var calculatedCutoutPositionOnVideos = cutoutPositionOnVideo * (newPositionToSet / C.ReferenceIndicatorCoordinate);
+                                var calculatedCutoutPositionOnVideos = cutoutPositionOnVideo + (newPositionToSet - C.ReferenceIndicatorCoordinate) / C.SecondsGapAfterEditing / MovieCut.Controls.MainView.realVideoDuration;
                                 
                                 MainHandler.VlcMovieCutter.GetVideoPlayer().Position = (float) calculatedCutoutPositionOnVideos;
 
@@ -1106,7 +1107,7 @@ namespace MovieCut.ViewModel
 
                                 MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
 
-                                var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                                var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
 
                                 MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                                 MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
@@ -1144,7 +1145,7 @@ namespace MovieCut.ViewModel
                                 MovieCut.Controls.MainView.IndicatorBeginTime.Text =
                                     TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
 
-                                var newPositionToSet = oldPosition*(newIndicatorPositionIncrease/oldIndicatorXInSeconds);
+                                var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
 
                                 MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                                 MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
@@ -1298,7 +1299,7 @@ namespace MovieCut.ViewModel
                             MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
                             MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
 
-                            var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
 
                             MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
@@ -1306,8 +1307,8 @@ namespace MovieCut.ViewModel
                             MovieCut.Controls.MainView.IndicatorEnd.X2 = newPositionToSet;
 
                             MainHandler.VlcMovieCutter.GetVideoPlayer().Position =
-                                (float)(MainHandler.VlcMovieCutter.GetVideoPlayer().Position *
-                                (newPositionToSet / oldPosition));
+                                (float)(MainHandler.VlcMovieCutter.GetVideoPlayer().Position +
+                                TimeSpan.FromMilliseconds(newIndicatorPositionIncrease - oldIndicatorXInSeconds).TotalSeconds / MovieCut.Controls.MainView.realVideoDuration);
                         }
                         else if (C.IsTrim && !C.IsCutOut && !C.IsCombined)
                         {
@@ -1419,13 +1420,13 @@ namespace MovieCut.ViewModel
 
                                 MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
 
-                                var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                                var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
 
                                 MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                                 MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
 
                                 var cutoutPositionOnVideo = C.BeginPositionIndex;
-                                var calculatedCutoutPositionOnVideo = cutoutPositionOnVideo * (newPositionToSet / C.ReferenceIndicatorCoordinate);
+                                var calculatedCutoutPositionOnVideo = cutoutPositionOnVideo + (newPositionToSet - C.ReferenceIndicatorCoordinate) / C.SecondsGapAfterEditing / MovieCut.Controls.MainView.realVideoDuration;
 
                                 MainHandler.VlcMovieCutter.GetVideoPlayer().Position = (float)calculatedCutoutPositionOnVideo;
 
@@ -1615,14 +1616,14 @@ namespace MovieCut.ViewModel
                             var newIndicatorPositionIncrease = oldIndicatorXInSeconds + frameDuration;
                             MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
                             MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
-                            var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
 
                             MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
                             MovieCut.Controls.MainView.IndicatorEnd.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.IndicatorEnd.X2 = newPositionToSet;
                             
-                            MainHandler.VlcMovieCutter.GetVideoPlayer().Position = (float)(MainHandler.VlcMovieCutter.GetVideoPlayer().Position * (newPositionToSet / oldPosition));
+                            MainHandler.VlcMovieCutter.GetVideoPlayer().Position = (float)(MainHandler.VlcMovieCutter.GetVideoPlayer().Position + TimeSpan.FromMilliseconds(newIndicatorPositionIncrease - oldIndicatorXInSeconds).TotalSeconds / MovieCut.Controls.MainView.realVideoDuration);
                         }
 
                         else if (C.IsTrim && !C.IsCutOut && !C.IsCombined)
@@ -1633,7 +1634,7 @@ namespace MovieCut.ViewModel
                             MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
                             MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
 
-                            var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
 
                             MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
@@ -1669,7 +1670,7 @@ namespace MovieCut.ViewModel
                             
                             MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
 
-                            var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
 
                             MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
@@ -1741,10 +1742,10 @@ namespace MovieCut.ViewModel
                                 MovieCut.Controls.MainView.IndicatorEnd.X1 = newPositionToSet;
                                 MovieCut.Controls.MainView.IndicatorEnd.X2 = newPositionToSet;
 
-                                // The end position is scaled from the reference end pair, in the
+                                // The end position is moved from the reference end pair, in the
                                 // same way as the begin marker.
                                 var cutoutPositionOnVideo = C.EndPositionIndex;
-                                var calculatedCutoutPositionOnVideo = cutoutPositionOnVideo * (newPositionToSet / C.ReferenceIndicatorEndCoordinate);
+                                var calculatedCutoutPositionOnVideo = cutoutPositionOnVideo + (newPositionToSet - C.ReferenceIndicatorEndCoordinate) / C.SecondsGapAfterEditing / MovieCut.Controls.MainView.realVideoDuration;
                                     
                                 MainHandler.VlcMovieCutter.GetVideoPlayer().Position = (float)calculatedCutoutPositionOnVideo;
 
@@ -1940,7 +1941,7 @@ namespace MovieCut.ViewModel
                             MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
                             MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
 
-                            var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
 
                             MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
@@ -1948,8 +1949,8 @@ namespace MovieCut.ViewModel
                             MovieCut.Controls.MainView.IndicatorEnd.X2 = newPositionToSet;
 
                             MainHandler.VlcMovieCutter.GetVideoPlayer().Position =
-                                (float)(MainHandler.VlcMovieCutter.GetVideoPlayer().Position *
-                                (newPositionToSet / oldPosition));
+                                (float)(MainHandler.VlcMovieCutter.GetVideoPlayer().Position +
+                                TimeSpan.FromMilliseconds(newIndicatorPositionIncrease - oldIndicatorXInSeconds).TotalSeconds / MovieCut.Controls.MainView.realVideoDuration);
                         }
                         else if (C.IsTrim && !C.IsCutOut && !C.IsCombined)
                         {
@@ -2065,7 +2066,7 @@ namespace MovieCut.ViewModel
                                 MovieCut.Controls.MainView.IndicatorEnd.X2 = newPositionToSet;
 
                                 var cutoutPositionOnVideo = C.EndPositionIndex;
-                                var calculatedCutoutPositionOnVideo = cutoutPositionOnVideo * (newPositionToSet / C.ReferenceIndicatorEndCoordinate);
+                                var calculatedCutoutPositionOnVideo = cutoutPositionOnVideo + (newPositionToSet - C.ReferenceIndicatorEndCoordinate) / C.SecondsGapAfterEditing / MovieCut.Controls.MainView.realVideoDuration;
 
                                 MainHandler.VlcMovieCutter.GetVideoPlayer().Position = (float)calculatedCutoutPositionOnVideo;
 
@@ -2424,8 +2425,9 @@ namespace MovieCut.ViewModel
                     var itemToAdd = new JoinedVideoFrame(path, filename, parentControl);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                G.log("Cannot add video to join! " + ex);
             }
         }
 
@@ -2755,10 +2757,9 @@ namespace MovieCut.ViewModel
 
                 var snapshotPath = Path.Combine(C.SnapshotsDirectory, "snapshot_" + hash + ".jpg");
 
-                // The snapshot is written on a worker task while the save dialog is open. If the
-                // file does not exist yet when OK is pressed, File.Copy throws and the error is
-                // logged.
-                Task.Factory.StartNew(() =>
+                // The snapshot is written on a worker task while the save dialog is open. The
+                // copy waits for the task, so a quick OK still gets the whole file.
+                Task snapshotTask = Task.Factory.StartNew(() =>
                 {
                     MainHandler.VlcMovieCutter.GetVideoPlayer().TakeSnapShot(0u, snapshotPath);    
                 });
@@ -2771,6 +2772,7 @@ namespace MovieCut.ViewModel
 
                 if (result == DialogResult.OK)
                 {
+                    snapshotTask.Wait();
                     File.Copy(snapshotPath, dlg.FileName, true);
                 }
             }
@@ -2985,6 +2987,7 @@ namespace MovieCut.ViewModel
 
                     var duration = audioTraceFile.TotalTime.TotalSeconds;
                     C.Mp3Duration = duration;
+                    audioTraceFile.Dispose();
                     // This is true when the new soundtrack is no longer than the video.
                     C.HasDifferentDuration = duration <= MovieCut.Controls.MainView.realVideoDuration;
                     C.Instance.UndoButtonEnabled = true;
@@ -3033,6 +3036,7 @@ namespace MovieCut.ViewModel
 
                         var duration = audioTraceFile.TotalTime.TotalSeconds;
                         C.Mp3Duration = duration;
+                        audioTraceFile.Dispose();
                         C.HasDifferentDuration = duration <= MovieCut.Controls.MainView.realVideoDuration;
                         C.Instance.UndoButtonEnabled = true;
                         C.Instance.ChangePending = true;
