@@ -35,6 +35,11 @@ namespace MovieCut.Controls
         private static readonly Random RandomGen = new Random();
 
         /// <summary>
+        /// Thumbnail workers of all tiles still running; the last one to finish ends the work.
+        /// </summary>
+        private static int RunningThumbnailWorkers;
+
+        /// <summary>
         /// The tile adds itself to joinedVideosPanel only once the thumbnail worker completes, not
         /// at construction. If the video directory is missing, the worker never runs and the tile
         /// is never added.
@@ -119,8 +124,10 @@ namespace MovieCut.Controls
                     try
                     {
                         // The worker is started before IsWorking is set and the progress block is
-                        // shown. The completed handler later clears both.
+                        // shown. The completed handler of the last running worker clears both.
                         ffmpeg.RunWorkerAsync();
+
+                        RunningThumbnailWorkers++;
 
                         C.IsWorking = true;
 
@@ -175,8 +182,12 @@ namespace MovieCut.Controls
         /// </summary>
         private void processWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            MainView.ProgressStateBlock.Visibility = Visibility.Hidden;
-            C.IsWorking = false;
+            RunningThumbnailWorkers--;
+            if (RunningThumbnailWorkers == 0)
+            {
+                MainView.ProgressStateBlock.Visibility = Visibility.Hidden;
+                C.IsWorking = false;
+            }
 
             if (string.IsNullOrEmpty(ThumbnailPath) || !File.Exists(ThumbnailPath))
             {

@@ -201,8 +201,8 @@ namespace MovieCut.Utils
             get;
             set;
         }
-        [GermanAttribute("Adjust resolution..")]
-        [DefaultValue("Auflösung anpassen.....")]
+        [GermanAttribute("Auflösung anpassen.....")]
+        [DefaultValue("Adjust resolution..")]
         public string LoadStatusAdjustResolution
         {
             get;
@@ -1389,8 +1389,8 @@ namespace MovieCut.Utils
             get;
             set;
         }
-        [DefaultValue("Click here to move forward the begin of your selection (Alt+Arrow up)")]
-        [GermanAttribute("Klicken Sie hier, um das Ende Ihrer Markierung nach hinten zu bewegen (Alt+Pfeil Oben)")]
+        [DefaultValue("Click here to move backward the end of your selection (Alt+Arrow down)")]
+        [GermanAttribute("Klicken Sie hier, um das Ende Ihrer Markierung nach hinten zu bewegen (Alt+Pfeil Unten)")]
         public String DecreaseEndTip
         {
             get;
@@ -2050,7 +2050,7 @@ namespace MovieCut.Utils
                             // translation is kept even when it differs from the default.
                             if (String.IsNullOrEmpty(value))
                             {
-                                G.log(string.Format("PROPERTY {0} NOT SET! Replacing with DefaultValue ", defaultValue));
+                                G.log(string.Format("PROPERTY {0} NOT SET! Replacing with DefaultValue ", item));
                                 typeof(Language).GetProperty(item).SetValue(this, defaultValue, null);
                             }
                             // The English file always receives the DefaultValue text, not the

@@ -28,8 +28,8 @@ namespace MovieCut.Controls.Forms
          #endregion
 
         /// <summary>
-        /// Sets the static Handle to the newest window, so each new instance replaces it and the
-        /// close handlers act on whichever window was created last.
+        /// Sets the static Handle to the newest window, so each new instance replaces it. The
+        /// close handlers act on their own window.
         /// </summary>
         public VideoUriWindow(string uri)
         {
@@ -51,7 +51,7 @@ namespace MovieCut.Controls.Forms
         {
             // Closing runs before the reset, so on the restart path the message box appears after
             // this window is already gone.
-            Handle.Close();
+            Close();
 
             ResetVideo();
         }
@@ -66,7 +66,7 @@ namespace MovieCut.Controls.Forms
                 // the window stays open and nothing is reset.
                 Process.Start(URI);
 
-                Handle.Close();
+                Close();
 
                 ResetVideo();
             }
