@@ -104,7 +104,7 @@ namespace MovieCut
         public static bool _videoHasEnded;
         public static string _lastUsedOperation;
         public static double _settingsClickPoint;
-        public static System.Windows.Point _uploadButtonLoaction;
+        public static System.Windows.Point _uploadButtonLocation;
 
         #endregion Edit state
 
@@ -159,7 +159,7 @@ namespace MovieCut
             get { return L.GetBuyLink(); }
         }
 
-        public string TurotialPath
+        public string TutorialPath
         {
             get { return Path.Combine(G.GetAppDirectory(), L.IsGerman() ? S.TutorialName_de : S.TutorialName_en); }
         }

@@ -214,7 +214,7 @@ namespace MovieCut.Controls
         {
             try
             {
-                C._uploadButtonLoaction = UploadBtn.PointToScreen(new Point(0, 0));
+                C._uploadButtonLocation = UploadBtn.PointToScreen(new Point(0, 0));
             }
             catch (Exception ex)
             {

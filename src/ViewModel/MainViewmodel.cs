@@ -88,7 +88,7 @@ namespace MovieCut.ViewModel
         private double _contrastValue = 1;
         private bool _hasVideo = C.HasAddedVideo;
         private BitmapImage _overlayButtonIcon = new BitmapImage(new Uri(@"/Images/Icons/overlay.png", UriKind.Relative));
-        private string _overlayButtopnCaption = Language.Instance.AddOverlay;
+        private string _overlayButtonCaption = Language.Instance.AddOverlay;
         private VlcMovieCutter _vlcMovieCutter;
         private bool _buttonEnabled;
         private bool _overlayButtonEnabled;
@@ -1090,11 +1090,11 @@ namespace MovieCut.ViewModel
                                 // from the reference pair by the marker's offset in seconds, not
                                 // recomputed from the timeline.
                                 var cutoutPositionOnVideo = C.BeginPositionIndex;
-                                var calculatedCutoutPositionOnVideos = cutoutPositionOnVideo + (newPositionToSet - C.ReferenceIndicatorCoordinate) / C.SecondsGapAfterEditing / MovieCut.Controls.MainView.realVideoDuration;
+                                var calculatedCutoutPositionOnVideo = cutoutPositionOnVideo + (newPositionToSet - C.ReferenceIndicatorCoordinate) / C.SecondsGapAfterEditing / MovieCut.Controls.MainView.realVideoDuration;
                                 
-                                MainHandler.VlcMovieCutter.GetVideoPlayer().Position = (float) calculatedCutoutPositionOnVideos;
+                                MainHandler.VlcMovieCutter.GetVideoPlayer().Position = (float) calculatedCutoutPositionOnVideo;
 
-                                MovieCut.Controls.MainView.StartPosition = TimeSpan.FromSeconds(calculatedCutoutPositionOnVideos * MovieCut.Controls.MainView.realVideoDuration);
+                                MovieCut.Controls.MainView.StartPosition = TimeSpan.FromSeconds(calculatedCutoutPositionOnVideo * MovieCut.Controls.MainView.realVideoDuration);
                             }
 
                             else if (C.IsTrim && !C.IsCutOut && !C.IsCombined)
@@ -2470,7 +2470,7 @@ namespace MovieCut.ViewModel
                         C.OverlayImagePath = null;
                         ImageOverlayWindow.OverlayButton.Tag = "Disabled";
 
-                        _overlayButtopnCaption = Language.Instance.AddOverlay;
+                        _overlayButtonCaption = Language.Instance.AddOverlay;
                         InvokePropertyChanged("OverlayButtonCaption");
 
                         _overlayButtonIcon =
@@ -2523,10 +2523,10 @@ namespace MovieCut.ViewModel
 
         public string OverlayButtonCaption
         {
-            get { return _overlayButtopnCaption; }
+            get { return _overlayButtonCaption; }
             set
             {
-                _overlayButtopnCaption = value;
+                _overlayButtonCaption = value;
                 InvokePropertyChanged("OverlayButtonCaption");
             }
         }

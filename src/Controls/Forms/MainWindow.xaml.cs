@@ -155,16 +155,16 @@ namespace MovieCut.Controls.Forms
 
         void OnResizeWindow_SizeChanged(object sender, SizeChangedEventArgs e)
         {
-            Size sizePrevious = e.PreviousSize;
-            Size sizeNewSize = e.NewSize;
+            Size previousSize = e.PreviousSize;
+            Size newSize = e.NewSize;
 
             try
             {
                 // The player host grows or shrinks by the same amount as the window, then is held
                 // at 435 x 280 or more. For example, a host 500 wide with the window 100 narrower
                 // becomes 400, then 435.
-                double widthChange = sizeNewSize.Width - sizePrevious.Width;
-                double heightChange = sizeNewSize.Height - sizePrevious.Height;
+                double widthChange = newSize.Width - previousSize.Width;
+                double heightChange = newSize.Height - previousSize.Height;
 
                 if (MainView.VideoPlayerHost != null)
                 {
@@ -323,7 +323,7 @@ namespace MovieCut.Controls.Forms
                 G.log("error when forwarding start up args to readd video! " + x);
             }
 
-            #region ShowTuroriElement
+            #region ShowTutorial
 
 
             DateTime firstInstalledDatetime = G.FirstInstallDateTime;
@@ -339,7 +339,7 @@ namespace MovieCut.Controls.Forms
                 winTutorial.ShowDialog();
             }
 
-            #endregion ShowTuroriElement
+            #endregion ShowTutorial
         }
 
         void AppReady()
@@ -550,7 +550,7 @@ namespace MovieCut.Controls.Forms
         /// </summary>
         bool DefaultDirExists()
         {
-            bool exinstingDir = false;
+            bool dirExists = false;
 
             try
             {
@@ -563,7 +563,7 @@ namespace MovieCut.Controls.Forms
                         DirectoryInfo directory = new DirectoryInfo(settingEntry.Value);
                         if (directory.Exists)
                         {
-                            exinstingDir = true;
+                            dirExists = true;
                             break;
 
                         }
@@ -574,7 +574,7 @@ namespace MovieCut.Controls.Forms
             {
                 G.log("problem caused when checking entries about default dir " + x);
             }
-            return exinstingDir;
+            return dirExists;
 
         }
 

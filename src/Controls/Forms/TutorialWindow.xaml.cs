@@ -73,9 +73,9 @@ namespace MovieCut.Controls.Forms
         {
             try
             {
-                // TurotialPath is opened with the shell; the window closes only if the start
+                // TutorialPath is opened with the shell; the window closes only if the start
                 // succeeds, otherwise it stays open and the error is logged.
-                Process.Start(C.Instance.TurotialPath);
+                Process.Start(C.Instance.TutorialPath);
                 Handle.Close();
             }
             catch (Exception oe_E)

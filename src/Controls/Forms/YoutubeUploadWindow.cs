@@ -186,16 +186,16 @@ namespace MovieCut.Controls.Forms
                 var topAnim = new DoubleAnimation
                 {
                     Duration = TimeSpan.FromSeconds(0.35),
-                    From = C._uploadButtonLoaction.Y,
-                    To = C._uploadButtonLoaction.Y - 440,
+                    From = C._uploadButtonLocation.Y,
+                    To = C._uploadButtonLocation.Y - 440,
                     AccelerationRatio = 0.05,
                 };
 
                 var leftAnim = new DoubleAnimation
                 {
                     Duration = TimeSpan.FromSeconds(0.35),
-                    From = C._uploadButtonLoaction.X - 240,
-                    To = C._uploadButtonLoaction.X - 740,
+                    From = C._uploadButtonLocation.X - 240,
+                    To = C._uploadButtonLocation.X - 740,
                     AccelerationRatio = 0.05
                 };
 
@@ -239,7 +239,7 @@ namespace MovieCut.Controls.Forms
                 {
                     Duration = TimeSpan.FromSeconds(0.5),
                     From = ContentControl.PointToScreen(new Point(0, 0)).Y,
-                    To = C._uploadButtonLoaction.Y + 240,
+                    To = C._uploadButtonLocation.Y + 240,
                     AccelerationRatio = 0.1
                 };
 
@@ -247,7 +247,7 @@ namespace MovieCut.Controls.Forms
                 {
                     Duration = TimeSpan.FromSeconds(0.5),
                     From = ContentControl.PointToScreen(new Point(0, 0)).X,
-                    To = C._uploadButtonLoaction.X,
+                    To = C._uploadButtonLocation.X,
                     AccelerationRatio = 0.1
                 };
 
@@ -353,7 +353,7 @@ namespace MovieCut.Controls.Forms
                 {
                     Duration = TimeSpan.FromSeconds(0.5),
                     From = ContentControl.PointToScreen(new Point(0, 0)).Y,
-                    To = C._uploadButtonLoaction.Y + 240,
+                    To = C._uploadButtonLocation.Y + 240,
                     AccelerationRatio = 0.1
                 };
 
@@ -361,7 +361,7 @@ namespace MovieCut.Controls.Forms
                 {
                     Duration = TimeSpan.FromSeconds(0.5),
                     From = ContentControl.PointToScreen(new Point(0, 0)).X,
-                    To = C._uploadButtonLoaction.X,
+                    To = C._uploadButtonLocation.X,
                     AccelerationRatio = 0.1
                 };
 
