@@ -77,17 +77,17 @@ namespace MovieCut.Controls
                     return;
                 }
 
-                var ffmpeg = new BackgroundWorker();
+                var thumbnailWorker = new BackgroundWorker();
 
-                ffmpeg.WorkerSupportsCancellation = true;
+                thumbnailWorker.WorkerSupportsCancellation = true;
 
-                ffmpeg.WorkerReportsProgress = true;
+                thumbnailWorker.WorkerReportsProgress = true;
 
-                ffmpeg.RunWorkerCompleted += processWorker_RunWorkerCompleted;
+                thumbnailWorker.RunWorkerCompleted += processWorker_RunWorkerCompleted;
 
-                ffmpeg.DoWork += worker_DoWork;
+                thumbnailWorker.DoWork += worker_DoWork;
 
-                ffmpeg.ProgressChanged += defaultWorker_ProgressChanged;
+                thumbnailWorker.ProgressChanged += defaultWorker_ProgressChanged;
 
                 Ffmpeg = new Process();
 
@@ -125,7 +125,7 @@ namespace MovieCut.Controls
                     {
                         // The worker is started before IsWorking is set and the progress block is
                         // shown. The completed handler of the last running worker clears both.
-                        ffmpeg.RunWorkerAsync();
+                        thumbnailWorker.RunWorkerAsync();
 
                         RunningThumbnailWorkers++;
 

@@ -1897,7 +1897,7 @@ namespace MovieCut.Utils
                     _instance = new Language();
                     // The handler refills whatever _instance holds when the event fires, which is
                     // not necessarily the object created here.
-                    G.CurrentLanguageChanged += (param0, param1) =>
+                    G.CurrentLanguageChanged += (sender, args) =>
                     {
                         LanguageFactory.FillInstance(typeof(Language), _instance, "");
                         _instance.allPropertyChanged();
@@ -1975,7 +1975,7 @@ namespace MovieCut.Utils
             _instance = this;
             // The handler refills first and notifies second. Notifying first would let bindings
             // read the previous language's texts.
-            G.CurrentLanguageChanged += (param0, param1) =>
+            G.CurrentLanguageChanged += (sender, args) =>
             {
                 LanguageFactory.FillInstance(typeof(Language), this, "");
                 allPropertyChanged();

@@ -72,12 +72,12 @@ namespace MovieCut.Controls.Forms {
                     Handle.Close();
                 } else if(RelocateRadio.IsChecked.Value) {
                     var dlg = new FolderBrowserDialog();
-                    var log = dlg.ShowDialog();
+                    var dialogResult = dlg.ShowDialog();
                     var destination = dlg.SelectedPath;
                     
                     try {
                         // Cancelling the folder dialog skips the copy but still closes the window.
-                        if(log == System.Windows.Forms.DialogResult.OK && destination != null) {
+                        if(dialogResult == System.Windows.Forms.DialogResult.OK && destination != null) {
                             destination = Path.Combine(destination, Path.GetFileName(_processedFilepath));
                             // An existing target is overwritten only after the user answers Yes;
                             // No returns and leaves the dialog open.

@@ -45,10 +45,10 @@ namespace MovieCut.Controls.Forms
                 // field then shows a hint instead of a path.
                 DefaultDirInput.Text = C.ProgramDefaultDirectory;
             }
-            catch (Exception oe_E)
+            catch (Exception ex)
             {
                 DefaultDirInput.Text = Utils.Language.Instance.DefaultDirHint;
-                AbSettings.G.log("output folder was not found! " + oe_E);
+                AbSettings.G.log("output folder was not found! " + ex);
             }
             // The saved choice is shown before AllControlsShown_ContentRendered attaches the handlers.
             SlowRenderingBox.IsChecked = AbSettings.G.Sk.GetValue("SlowRenderingActivated", false);
@@ -67,12 +67,12 @@ namespace MovieCut.Controls.Forms
                     e.Handled = true;
                 }
             }
-            catch (Exception oe_E)
+            catch (Exception ex)
             {
-                AbSettings.G.log(oe_E + " DragMove failed!");
+                AbSettings.G.log(ex + " DragMove failed!");
                 // The failure is logged and then rethrown, so a failed drag surfaces as an
                 // unhandled exception.
-                throw new InvalidOperationException("DragMoveFail" + oe_E);
+                throw new InvalidOperationException("DragMoveFail" + ex);
             }
         }
         //--------------------------------------------------------------
@@ -106,7 +106,7 @@ namespace MovieCut.Controls.Forms
             Process.Start(AbLogPath);
         }
         //--------------------------------------------------------------
-        // Starts the abflextransfeditor
+        // Starts the AbFlexTransEditor
         private void Click_Language_Missing(object sender, MouseButtonEventArgs e)
         {
             try
@@ -128,9 +128,9 @@ namespace MovieCut.Controls.Forms
                         );
                 }
             }
-            catch (Exception oe_E)
+            catch (Exception ex)
             {
-                AbSettings.G.log("Abflextranseditor does not start! " + oe_E);
+                AbSettings.G.log("Abflextranseditor does not start! " + ex);
             }
             // Runs after the catch as well, so the cursor is reset even when the editor fails to
             // start.
@@ -139,30 +139,30 @@ namespace MovieCut.Controls.Forms
         //------------------------------------------------------
         private void SetOutputFolder(object sender, RoutedEventArgs e)
         {
-            System.Windows.Forms.FolderBrowserDialog oFolderBrowserdialog  = new System.Windows.Forms.FolderBrowserDialog();
-            System.Windows.Forms.DialogResult oResult = oFolderBrowserdialog.ShowDialog();
-            if (oResult == System.Windows.Forms.DialogResult.OK)
+            System.Windows.Forms.FolderBrowserDialog folderBrowserDialog  = new System.Windows.Forms.FolderBrowserDialog();
+            System.Windows.Forms.DialogResult dialogResult = folderBrowserDialog.ShowDialog();
+            if (dialogResult == System.Windows.Forms.DialogResult.OK)
             {
                 try
                 {
                     // The registry entry is written before the in-memory value, so a failure
                     // leaves C.ProgramDefaultDirectory unchanged.
-                    AbSettings.G.Sk.SetEntry("ProgramDefaultDirectory", oFolderBrowserdialog.SelectedPath);
-                    C.ProgramDefaultDirectory = oFolderBrowserdialog.SelectedPath;
-                    DefaultDirInput.Text = oFolderBrowserdialog.SelectedPath;
-                    MessageBoxResult MessageBoxResult = MessageBox.Show(Utils.Language.Instance.RestartApplication, Utils.Language.Instance.RestartApplicationHint, MessageBoxButton.YesNo);
-                    if (MessageBoxResult == MessageBoxResult.Yes)
+                    AbSettings.G.Sk.SetEntry("ProgramDefaultDirectory", folderBrowserDialog.SelectedPath);
+                    C.ProgramDefaultDirectory = folderBrowserDialog.SelectedPath;
+                    DefaultDirInput.Text = folderBrowserDialog.SelectedPath;
+                    MessageBoxResult result = MessageBox.Show(Utils.Language.Instance.RestartApplication, Utils.Language.Instance.RestartApplicationHint, MessageBoxButton.YesNo);
+                    if (result == MessageBoxResult.Yes)
                     {
                         Application.Current.Shutdown();
                     }
                 }
-                catch (Exception oe_E)
+                catch (Exception ex)
                 {
-                    AbSettings.G.log("could not set manually output folder! " + oe_E);
+                    AbSettings.G.log("could not set manually output folder! " + ex);
                     // Both results lead to shutdown; any failure while setting the folder ends the
                     // application.
-                    MessageBoxResult MessageBoxResult = MessageBox.Show(Utils.Language.Instance.RebootApplication, "Error!");
-                    if (MessageBoxResult == MessageBoxResult.OK)
+                    MessageBoxResult result = MessageBox.Show(Utils.Language.Instance.RebootApplication, "Error!");
+                    if (result == MessageBoxResult.OK)
                     {
                         Application.Current.Shutdown();
                     }
@@ -196,21 +196,21 @@ namespace MovieCut.Controls.Forms
             {
                 // The window slides from 350 to 670 pixels left of the settings click point; with
                 // a click at 1000 it moves from 650 to 330.
-                var _leftAnimation = new DoubleAnimation
+                var leftAnimation = new DoubleAnimation
                 {
                     Duration = TimeSpan.FromMilliseconds(350), From = C._settingsClickPoint - 350, To = C._settingsClickPoint - 670, AccelerationRatio = 0.05
                 };
-                var _heightAnimation = new DoubleAnimation
+                var heightAnimation = new DoubleAnimation
                 {
                     Duration = TimeSpan.FromMilliseconds(500), From = 0, To = 500, AccelerationRatio = 0.1
                 };
 
-                BeginAnimation(Window.LeftProperty, _leftAnimation);
-                BeginAnimation(Window.HeightProperty, _heightAnimation);
+                BeginAnimation(Window.LeftProperty, leftAnimation);
+                BeginAnimation(Window.HeightProperty, heightAnimation);
             }
-            catch (Exception oe_E)
+            catch (Exception ex)
             {
-                AbSettings.G.log("Could not apply animation on window! " + oe_E);
+                AbSettings.G.log("Could not apply animation on window! " + ex);
             }
         }
         //---------------------------------------------------------------
@@ -219,36 +219,36 @@ namespace MovieCut.Controls.Forms
         /// </summary>
         private void OnCloseWindow_BackAnimation(object sender, CancelEventArgs e)
         {
-            ContentControl _sender = null;
+            ContentControl senderControl = null;
             try
             {
-                _sender = sender as ContentControl;
+                senderControl = sender as ContentControl;
                 // The handler removes itself and cancels this close so the animation can play; the
                 // second Close after the animation then goes through unhandled.
                 Closing -= OnCloseWindow_BackAnimation;
                 e.Cancel = true;
-                var _leftAnimation = new DoubleAnimation
+                var leftAnimation = new DoubleAnimation
                 {
-                    Duration = TimeSpan.FromMilliseconds(500),From = _sender.PointToScreen(new Point()).X,To = C._settingsClickPoint - 350,AccelerationRatio = 0.10
+                    Duration = TimeSpan.FromMilliseconds(500),From = senderControl.PointToScreen(new Point()).X,To = C._settingsClickPoint - 350,AccelerationRatio = 0.10
                 };
-                var _heightAnimation = new DoubleAnimation
+                var heightAnimation = new DoubleAnimation
                 {
                     Duration = TimeSpan.FromMilliseconds(250),From = 500,To = 0,AccelerationRatio = 0.10
                 };
                 // Completed is handled twice; the second Close call comes after the window is
                 // already closing.
-                _leftAnimation.Completed += (s, _) => { Handle.Close(); };
-                BeginAnimation(HeightProperty, _heightAnimation);
-                BeginAnimation(LeftProperty, _leftAnimation);
-                _leftAnimation.Completed += (s, _) => { Handle.Close(); };
+                leftAnimation.Completed += (s, _) => { Handle.Close(); };
+                BeginAnimation(HeightProperty, heightAnimation);
+                BeginAnimation(LeftProperty, leftAnimation);
+                leftAnimation.Completed += (s, _) => { Handle.Close(); };
             }
-            catch (Exception oe_E)
+            catch (Exception ex)
             {
-                AbSettings.G.log("Could not apply animation on window! " + oe_E);
+                AbSettings.G.log("Could not apply animation on window! " + ex);
             }
         }
         //------------------------------------------------------
-        // 2 - If all controls are rendered attach the rendering handlers
+        // If all controls are rendered attach the rendering handlers
         private void AllControlsShown_ContentRendered(object sender, EventArgs e)
         {
             // Handlers are attached only after rendering so that restoring initial check states
@@ -257,11 +257,11 @@ namespace MovieCut.Controls.Forms
             FastRenderingBox.Checked += UseFastRendering_Checked;
         }
         //-------------------------------------------------------
-        // 3 - Save the setting between starts
+        // Save the setting between starts
         private void UseFastRendering_Checked(object sender, RoutedEventArgs e)
         {
-            CheckBox UseMP4 = sender as CheckBox;
-            if (UseMP4 != null)
+            CheckBox checkBox = sender as CheckBox;
+            if (checkBox != null)
             {
                 try
                 {
@@ -275,18 +275,18 @@ namespace MovieCut.Controls.Forms
                     // preset uses crf 12 with preset medium, a lower crf meaning higher quality.
                     MainHandler.OutputQuality = " -qscale 0 -crf 20 -qp 0 -preset faster ";
                 }
-                catch (Exception oe_E)
+                catch (Exception ex)
                 {
-                    AbSettings.G.log("Error when choosing faster rendering! " + oe_E);
+                    AbSettings.G.log("Error when choosing faster rendering! " + ex);
                 }
             }
         }
         //-------------------------------------------------------
-        // 4 - Save the setting between starts
+        // Save the setting between starts
         private void UseSlowRendering_Checked(object sender, RoutedEventArgs e)
         {
-            CheckBox UseSlow = sender as CheckBox;
-            if (UseSlow != null)
+            CheckBox checkBox = sender as CheckBox;
+            if (checkBox != null)
             {
                 try
                 {
@@ -296,9 +296,9 @@ namespace MovieCut.Controls.Forms
                     MainHandler.OutputQuality = " -qscale 0 -crf 12 -qp 0 -preset medium ";
 
                 }
-                catch (Exception oe_E)
+                catch (Exception ex)
                 {
-                    AbSettings.G.log("Error when choosing slower rendering! " + oe_E);
+                    AbSettings.G.log("Error when choosing slower rendering! " + ex);
                 }
             }
         }

@@ -55,9 +55,9 @@ namespace MovieCut.Controls.Forms
                     e.Handled = true;
                 }
             }
-            catch (Exception oe_E)
+            catch (Exception ex)
             {
-                throw new InvalidOperationException("DragMoveFail" + oe_E);
+                throw new InvalidOperationException("DragMoveFail" + ex);
             }
         }
         //--------------------------------------------------------------
@@ -70,9 +70,9 @@ namespace MovieCut.Controls.Forms
                 if (IsExpired)
                     Application.Current.Shutdown();
             }
-            catch (Exception oe_E)
+            catch (Exception ex)
             {
-                AbSettings.G.log("Could not close properly uplaod window! " + oe_E);
+                AbSettings.G.log("Could not close properly uplaod window! " + ex);
                 Handle.Close();
             }
         }
@@ -89,9 +89,9 @@ namespace MovieCut.Controls.Forms
                 Process.Start(C.Instance.BuyLink); // opens link
                 Handle.Close();
             }
-            catch (Exception oe_E)
+            catch (Exception ex)
             {
-                AbSettings.G.log("Could not open the buy link: " + C.Instance.BuyLink + " Exception: " + oe_E);
+                AbSettings.G.log("Could not open the buy link: " + C.Instance.BuyLink + " Exception: " + ex);
                 Handle.Close();
             }
         }

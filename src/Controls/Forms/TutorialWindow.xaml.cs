@@ -38,11 +38,11 @@ namespace MovieCut.Controls.Forms
                     e.Handled = true;
                 }
             }
-            catch (Exception oe_E)
+            catch (Exception ex)
             {
-                AbSettings.G.log(oe_E + " DragMove failed!");
+                AbSettings.G.log(ex + " DragMove failed!");
                 // As in the other windows, the drag failure is logged and rethrown.
-                throw new InvalidOperationException("DragMoveFail" + oe_E);
+                throw new InvalidOperationException("DragMoveFail" + ex);
             }
         }
         //-------------------------------------------------------
@@ -53,16 +53,16 @@ namespace MovieCut.Controls.Forms
         {
             try
             {
-                var _heightAnimation = new DoubleAnimation
+                var heightAnimation = new DoubleAnimation
                 {
                     Duration = TimeSpan.FromMilliseconds(700),From = 0, To = 380,AccelerationRatio = 0.1
                 };
 
-                BeginAnimation(Window.HeightProperty, _heightAnimation);
+                BeginAnimation(Window.HeightProperty, heightAnimation);
             }
-            catch (Exception oe_E)
+            catch (Exception ex)
             {
-                AbSettings.G.log("Could not apply animation on window! " + oe_E);
+                AbSettings.G.log("Could not apply animation on window! " + ex);
             }
         }
         //-------------------------------------------------------
@@ -78,9 +78,9 @@ namespace MovieCut.Controls.Forms
                 Process.Start(C.Instance.TutorialPath);
                 Handle.Close();
             }
-            catch (Exception oe_E)
+            catch (Exception ex)
             {
-                AbSettings.G.log("Error when showing video tutorial! " + oe_E);
+                AbSettings.G.log("Error when showing video tutorial! " + ex);
             }
         }
         //-------------------------------------------------------
@@ -93,9 +93,9 @@ namespace MovieCut.Controls.Forms
             {
                 Handle.Close();
             }
-            catch (Exception oe_E)
+            catch (Exception ex)
             {
-                AbSettings.G.log("Error when closing video tutorial! " + oe_E);
+                AbSettings.G.log("Error when closing video tutorial! " + ex);
             }
         }
     }

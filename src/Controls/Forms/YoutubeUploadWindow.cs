@@ -109,9 +109,9 @@ namespace MovieCut.Controls.Forms
                     System.Windows.Forms.FolderBrowserDialog folderBrowserDialog =
                         new System.Windows.Forms.FolderBrowserDialog();
                                 
-                    System.Windows.Forms.DialogResult r = folderBrowserDialog.ShowDialog();
+                    System.Windows.Forms.DialogResult dialogResult = folderBrowserDialog.ShowDialog();
 
-                    if (r == System.Windows.Forms.DialogResult.OK && !string.IsNullOrEmpty(_fileToUpload))
+                    if (dialogResult == System.Windows.Forms.DialogResult.OK && !string.IsNullOrEmpty(_fileToUpload))
                     {
                         string folderPath = folderBrowserDialog.SelectedPath;
                         if (!string.IsNullOrEmpty(folderPath))
@@ -120,10 +120,10 @@ namespace MovieCut.Controls.Forms
                             // An existing target is overwritten only after the user confirms.
                             if (File.Exists(targetPath))
                             {
-                                MessageBoxResult result2 = MessageBox.Show(Utils.Language.Instance.FileExists, Utils.Language.Instance.FileExistsHint, MessageBoxButton.YesNo);
+                                MessageBoxResult overwriteResult = MessageBox.Show(Utils.Language.Instance.FileExists, Utils.Language.Instance.FileExistsHint, MessageBoxButton.YesNo);
                                 // Declining returns early and skips the restart prompt, but the
                                 // finally block still closes the window and resets settings.
-                                if (result2 == MessageBoxResult.Yes)
+                                if (overwriteResult == MessageBoxResult.Yes)
                                 {
                                     File.Copy(info.FullName, targetPath, true);
                                 }
@@ -140,8 +140,8 @@ namespace MovieCut.Controls.Forms
                         }
                     }
 
-                    MessageBoxResult result3 = MessageBox.Show(Utils.Language.Instance.RestartAppMessage, Utils.Language.Instance.RestartAppHint, MessageBoxButton.OK);
-                    if (result3 == MessageBoxResult.OK)
+                    MessageBoxResult restartResult = MessageBox.Show(Utils.Language.Instance.RestartAppMessage, Utils.Language.Instance.RestartAppHint, MessageBoxButton.OK);
+                    if (restartResult == MessageBoxResult.OK)
                     {
                         // The current file is stored under "StartupArgs" before the new instance
                         // is launched and this one shuts down.
@@ -152,8 +152,8 @@ namespace MovieCut.Controls.Forms
                 }
                 else
                 {
-                    MessageBoxResult result3 = MessageBox.Show(Utils.Language.Instance.RestartAppMessage, Utils.Language.Instance.RestartAppHint, MessageBoxButton.OK);
-                    if (result3 == MessageBoxResult.OK)
+                    MessageBoxResult restartResult = MessageBox.Show(Utils.Language.Instance.RestartAppMessage, Utils.Language.Instance.RestartAppHint, MessageBoxButton.OK);
+                    if (restartResult == MessageBoxResult.OK)
                     {
                         AbSettings.G.Sk.SetEntry("StartupArgs", MainHandler._currentFile);
                         System.Diagnostics.Process.Start(Application.ResourceAssembly.Location);
@@ -228,7 +228,7 @@ namespace MovieCut.Controls.Forms
             try
             {
                 // Define sender element
-                var ContentControl = sender as ContentControl;
+                var senderControl = sender as ContentControl;
 
                 // Fully remove event 
                 this.Closing -= OnCloseWindow_AnimatingBack;
@@ -238,7 +238,7 @@ namespace MovieCut.Controls.Forms
                 var topAnim = new DoubleAnimation
                 {
                     Duration = TimeSpan.FromSeconds(0.5),
-                    From = ContentControl.PointToScreen(new Point(0, 0)).Y,
+                    From = senderControl.PointToScreen(new Point(0, 0)).Y,
                     To = C._uploadButtonLocation.Y + 240,
                     AccelerationRatio = 0.1
                 };
@@ -246,7 +246,7 @@ namespace MovieCut.Controls.Forms
                 var leftAnim = new DoubleAnimation
                 {
                     Duration = TimeSpan.FromSeconds(0.5),
-                    From = ContentControl.PointToScreen(new Point(0, 0)).X,
+                    From = senderControl.PointToScreen(new Point(0, 0)).X,
                     To = C._uploadButtonLocation.X,
                     AccelerationRatio = 0.1
                 };
@@ -342,7 +342,7 @@ namespace MovieCut.Controls.Forms
             try
             {
                 // Define sender element
-                var ContentControl = sender as ContentControl;
+                var senderControl = sender as ContentControl;
 
                 // Fully remove event 
                 this.Closing -= OnCloseWindow_AnimatingBack;
@@ -352,7 +352,7 @@ namespace MovieCut.Controls.Forms
                 var topAnim = new DoubleAnimation
                 {
                     Duration = TimeSpan.FromSeconds(0.5),
-                    From = ContentControl.PointToScreen(new Point(0, 0)).Y,
+                    From = senderControl.PointToScreen(new Point(0, 0)).Y,
                     To = C._uploadButtonLocation.Y + 240,
                     AccelerationRatio = 0.1
                 };
@@ -360,7 +360,7 @@ namespace MovieCut.Controls.Forms
                 var leftAnim = new DoubleAnimation
                 {
                     Duration = TimeSpan.FromSeconds(0.5),
-                    From = ContentControl.PointToScreen(new Point(0, 0)).X,
+                    From = senderControl.PointToScreen(new Point(0, 0)).X,
                     To = C._uploadButtonLocation.X,
                     AccelerationRatio = 0.1
                 };
