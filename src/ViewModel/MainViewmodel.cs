@@ -332,8 +332,8 @@ namespace MovieCut.ViewModel
             {
                 // The extracted frames folder is opened by starting it as a process, which lets
                 // the shell open it.
-                var dir = new Process {StartInfo = {FileName = C.ExtractedFramesFolder}};
-                dir.Start();    
+                var folderProcess = new Process {StartInfo = {FileName = C.ExtractedFramesFolder}};
+                folderProcess.Start();    
             }
             catch (Exception ex)
             {
@@ -648,14 +648,13 @@ namespace MovieCut.ViewModel
                                 // to 9 trimmed, oldSecond goes 0, then 5, then 9, and playback
                                 // restarts at 9 / duration. The chain is followed only as far as
                                 // the enumeration order reaches each start in turn.
-                                foreach (double d in C.ActualTrimSeconds.Keys)
+                                foreach (double trimStart in C.ActualTrimSeconds.Keys)
                                 {
-                                    var other = (double)d;
-                                    if (oldSecond == other)
+                                    if (oldSecond == trimStart)
                                     {
-                                        MainHandler.VlcMovieCutter.GetVideoPlayer().Position = (float)(C.ActualTrimSeconds[other] /
+                                        MainHandler.VlcMovieCutter.GetVideoPlayer().Position = (float)(C.ActualTrimSeconds[trimStart] /
                                                                                         MovieCut.Controls.MainView.realVideoDuration);
-                                        oldSecond = C.ActualTrimSeconds[(double)d];
+                                        oldSecond = C.ActualTrimSeconds[trimStart];
                                     }
                                 }
 
@@ -888,62 +887,60 @@ namespace MovieCut.ViewModel
 
         public void IncreaseBeginTime(object o)
         {
-            double oldIndicatorX;
-            double newIndicatorX;
+            double beginIndicatorMilliseconds;
+            double endIndicatorMilliseconds;
 
             // This is one frame in whole milliseconds. 25 fps gives 1/25 * 1000 = 40, and 30 fps
             // gives 33.33, which Convert.ToInt32 rounds to 33. An unknown rate of 0 or less falls
             // back to 40 ms.
-            var frameDuration = MainHandler.FrameRate > 0 ? Convert.ToInt32((1 / (double)MainHandler.FrameRate) * 1000) : 40;
+            var frameDuration = MainHandler.FrameRate > 0 ? Convert.ToInt32((1 / MainHandler.FrameRate) * 1000) : 40;
 
             if (C.IsCutOut && !C.IsTrim && !C.IsCombined)
             {
-                var videoFirstMillisec = C.ActualCutoutPositions.First().Key;
-                var videoSecondMillisec = C.ActualCutoutPositions.First().Value - C.ActualCutoutPositions.First().Key;
+                var cutoutStartFraction = C.ActualCutoutPositions.First().Key;
+                var cutoutLengthFraction = C.ActualCutoutPositions.First().Value - C.ActualCutoutPositions.First().Key;
                 // In cut-out mode the stored range holds fractions of the full video, from 0 to 1.
                 // The marker's pixel offset picks a point inside that range, and multiplying by
                 // the full duration gives seconds. Example: range 0.2 to 0.6, marker at half the
                 // canvas width and a 100 s video give (0.2 + 0.4 * 0.5) * 100 = 40 s, which is
                 // 40000 ms.
-                oldIndicatorX = TimeSpan.FromSeconds((videoFirstMillisec + (videoSecondMillisec * MovieCut.Controls.MainView.Indicator.X1) / MovieCut.Controls.MainView.TimelineCanvas.RenderSize.Width) * MovieCut.Controls.MainView.realVideoDuration).TotalMilliseconds;
-                newIndicatorX = TimeSpan.FromSeconds((videoFirstMillisec + (videoSecondMillisec * MovieCut.Controls.MainView.IndicatorEnd.X1) / MovieCut.Controls.MainView.TimelineCanvas.RenderSize.Width) * MovieCut.Controls.MainView.realVideoDuration).TotalMilliseconds;
+                beginIndicatorMilliseconds = TimeSpan.FromSeconds((cutoutStartFraction + (cutoutLengthFraction * MovieCut.Controls.MainView.Indicator.X1) / MovieCut.Controls.MainView.TimelineCanvas.RenderSize.Width) * MovieCut.Controls.MainView.realVideoDuration).TotalMilliseconds;
+                endIndicatorMilliseconds = TimeSpan.FromSeconds((cutoutStartFraction + (cutoutLengthFraction * MovieCut.Controls.MainView.IndicatorEnd.X1) / MovieCut.Controls.MainView.TimelineCanvas.RenderSize.Width) * MovieCut.Controls.MainView.realVideoDuration).TotalMilliseconds;
             }
             else if (C.IsTrim || C.IsCombined)
             {
-                oldIndicatorX = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
-                newIndicatorX = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                beginIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                endIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
             }
             else
             { 
-                oldIndicatorX = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1/C.SecondsGap).TotalMilliseconds;
-                newIndicatorX = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1/C.SecondsGap).TotalMilliseconds;
+                beginIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1/C.SecondsGap).TotalMilliseconds;
+                endIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1/C.SecondsGap).TotalMilliseconds;
             }
 
             try
             {
                 // Equal times mean both markers sit together as a single playhead, so both move by
                 // one frame. Otherwise only the begin marker moves and the selection is redrawn.
-                if (oldIndicatorX == newIndicatorX)
+                if (beginIndicatorMilliseconds == endIndicatorMilliseconds)
                 {
-                    var videoPositionInSecondsIndicator = TimeSpan.FromMilliseconds(oldIndicatorX + frameDuration).TotalSeconds;
-                    var videoPositionInSecondsIndicatorEnd = TimeSpan.FromMilliseconds(newIndicatorX + frameDuration).TotalSeconds;
+                    var videoPositionInSecondsIndicator = TimeSpan.FromMilliseconds(beginIndicatorMilliseconds + frameDuration).TotalSeconds;
+                    var videoPositionInSecondsIndicatorEnd = TimeSpan.FromMilliseconds(endIndicatorMilliseconds + frameDuration).TotalSeconds;
 
                     if (videoPositionInSecondsIndicator <= MovieCut.Controls.MainView.realVideoDuration && videoPositionInSecondsIndicatorEnd <= MovieCut.Controls.MainView.realVideoDuration)
                     {
                         if (C.IsCutOut && !C.IsTrim && !C.IsCombined)
                         {
-                            var oldPosition = MovieCut.Controls.MainView.Indicator.X1;
+                            var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                            var newIndicatorMilliseconds = oldIndicatorMilliseconds + frameDuration;
 
-                            var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
-                            var newIndicatorPositionIncrease = oldIndicatorXInSeconds + frameDuration;
-
-                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
-                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
+                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
                             // The new time is turned back into pixels of the edited timeline, so
                             // a marker at 0 px moves as well. Example: 2040 ms at 50 px per second
                             // gives 102 px.
-                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
+                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).TotalSeconds * C.SecondsGapAfterEditing;
 
                             MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
@@ -954,23 +951,21 @@ namespace MovieCut.ViewModel
                             // step with the timeline.
                             MainHandler.VlcMovieCutter.GetVideoPlayer().Position =
                                 (float)(MainHandler.VlcMovieCutter.GetVideoPlayer().Position +
-                                TimeSpan.FromMilliseconds(newIndicatorPositionIncrease - oldIndicatorXInSeconds).TotalSeconds / MovieCut.Controls.MainView.realVideoDuration);
+                                TimeSpan.FromMilliseconds(newIndicatorMilliseconds - oldIndicatorMilliseconds).TotalSeconds / MovieCut.Controls.MainView.realVideoDuration);
                         }
 
                         else if (C.IsTrim && !C.IsCutOut && !C.IsCombined)
                         {
-                            var oldPosition = MovieCut.Controls.MainView.Indicator.X1;
 
 
-
-                            var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1/C.SecondsGapAfterEditing).TotalMilliseconds;
+                            var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1/C.SecondsGapAfterEditing).TotalMilliseconds;
                             
-                            var newIndicatorPositionIncrease = oldIndicatorXInSeconds + frameDuration;
+                            var newIndicatorMilliseconds = oldIndicatorMilliseconds + frameDuration;
                             
-                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
-                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
+                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
                             
-                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
+                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).TotalSeconds * C.SecondsGapAfterEditing;
 
 
                             
@@ -979,8 +974,7 @@ namespace MovieCut.ViewModel
                             MovieCut.Controls.MainView.IndicatorEnd.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.IndicatorEnd.X2 = newPositionToSet;
 
-                            var timeExpectedToSkip = (newPositionToSet / C.SecondsGapAfterEditing); //5*60*1000
-                            var tempTimeExpectedToSkip = timeExpectedToSkip;
+                            var tempTimeExpectedToSkip = newPositionToSet / C.SecondsGapAfterEditing;
 
                             // This maps a time on the shortened timeline back to the source. Every
                             // trimmed range whose start the running value has already reached
@@ -988,9 +982,8 @@ namespace MovieCut.ViewModel
                             // to 7 gives 5 + (7 - 5) = 7 s. Keys are visited in the dictionary's
                             // enumeration order, and a range is only counted if the value has
                             // reached its start at that point.
-                            foreach (double i in C.ActualTrimSeconds.Keys)
+                            foreach (double key in C.ActualTrimSeconds.Keys)
                             {
-                                var key = (double) i; //10*60*1000
 
                                 if (tempTimeExpectedToSkip >= key)
                                     tempTimeExpectedToSkip = tempTimeExpectedToSkip + (C.ActualTrimSeconds[key] - key); //5 + (7-5)=7
@@ -1003,16 +996,14 @@ namespace MovieCut.ViewModel
                         }
                         else if (C.IsCombined)
                         {
-                            var oldPosition = MovieCut.Controls.MainView.Indicator.X1;
+                            var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1/C.SecondsGapAfterEditing).TotalMilliseconds;
 
-                            var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1/C.SecondsGapAfterEditing).TotalMilliseconds;
+                            var newIndicatorMilliseconds = oldIndicatorMilliseconds + frameDuration;
 
-                            var newIndicatorPositionIncrease = oldIndicatorXInSeconds + frameDuration;
+                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
+                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
-                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
-
-                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
+                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).TotalSeconds * C.SecondsGapAfterEditing;
 
                             MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
@@ -1029,12 +1020,10 @@ namespace MovieCut.ViewModel
                             var positionToMove = cutoutPositionOnVideo +calculatedCutoutPositionOnVideo;
                             var expectedPosition = positionToMove*MovieCut.Controls.MainView.realVideoDuration;
 
-                            var timeExpectedToSkip = (expectedPosition); //5*60*1000
-                            var tempTimeExpectedToSkip = timeExpectedToSkip;
+                            var tempTimeExpectedToSkip = expectedPosition;
 
-                            foreach (double i in C.ActualTrimSeconds.Keys)
+                            foreach (double key in C.ActualTrimSeconds.Keys)
                             {
-                                var key = (double)i; //10*60*1000
 
                                 if (tempTimeExpectedToSkip >= key)
                                     tempTimeExpectedToSkip = tempTimeExpectedToSkip + (C.ActualTrimSeconds[key] - key); //5 + (7-5)=7
@@ -1068,20 +1057,18 @@ namespace MovieCut.ViewModel
                 {
                     if (MovieCut.Controls.MainView.Indicator.X1 <= MovieCut.Controls.MainView.IndicatorEnd.X1)
                     {
-                        var videoPositionInSecondsIndicator = TimeSpan.FromMilliseconds(oldIndicatorX + frameDuration).TotalSeconds;
+                        var videoPositionInSecondsIndicator = TimeSpan.FromMilliseconds(beginIndicatorMilliseconds + frameDuration).TotalSeconds;
 
                         if (videoPositionInSecondsIndicator <= MovieCut.Controls.MainView.realVideoDuration)
                         {
                             if (C.IsCutOut && !C.IsTrim && !C.IsCombined)
                             {
-                                var oldPosition = MovieCut.Controls.MainView.Indicator.X1;
+                                var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                                var newIndicatorMilliseconds = oldIndicatorMilliseconds + frameDuration;
 
-                                var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
-                                var newIndicatorPositionIncrease = oldIndicatorXInSeconds + frameDuration;
+                                MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                                MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
-
-                                var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
+                                var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).TotalSeconds * C.SecondsGapAfterEditing;
 
                                 MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                                 MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
@@ -1099,25 +1086,21 @@ namespace MovieCut.ViewModel
 
                             else if (C.IsTrim && !C.IsCutOut && !C.IsCombined)
                             {
-                                var oldPosition = MovieCut.Controls.MainView.Indicator.X1;
+                                var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
 
-                                var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                                var newIndicatorMilliseconds = oldIndicatorMilliseconds + frameDuration;
 
-                                var newIndicatorPositionIncrease = oldIndicatorXInSeconds + frameDuration;
+                                MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                                MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
-
-                                var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
+                                var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).TotalSeconds * C.SecondsGapAfterEditing;
 
                                 MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                                 MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
 
-                                var timeExpectedToSkip = newPositionToSet / C.SecondsGapAfterEditing; //5*60*1000
-                                var tempTimeExpectedToSkip = timeExpectedToSkip;
+                                var tempTimeExpectedToSkip = newPositionToSet / C.SecondsGapAfterEditing;
 
-                                foreach (double i in C.ActualTrimSeconds.Keys)
+                                foreach (double key in C.ActualTrimSeconds.Keys)
                                 {
-                                    var key = (double) i; //10*60*1000
 
                                     if (tempTimeExpectedToSkip >= key)
                                         tempTimeExpectedToSkip = tempTimeExpectedToSkip + (C.ActualTrimSeconds[key] - key);
@@ -1134,18 +1117,16 @@ namespace MovieCut.ViewModel
                             }
                             else if (C.IsCombined)
                             {
-                                var oldPosition = MovieCut.Controls.MainView.Indicator.X1;
-
-                                var oldIndicatorXInSeconds =
+                                var oldIndicatorMilliseconds =
                                     TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1/
                                                          C.SecondsGapAfterEditing).TotalMilliseconds;
 
-                                var newIndicatorPositionIncrease = oldIndicatorXInSeconds + frameDuration;
+                                var newIndicatorMilliseconds = oldIndicatorMilliseconds + frameDuration;
 
                                 MovieCut.Controls.MainView.IndicatorBeginTime.Text =
-                                    TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                                    TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                                var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
+                                var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).TotalSeconds * C.SecondsGapAfterEditing;
 
                                 MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                                 MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
@@ -1156,12 +1137,10 @@ namespace MovieCut.ViewModel
                                 var positionToMove = cutoutPositionOnVideo + calculatedCutoutPositionOnVideo;
                                 var expectedPosition = positionToMove*MovieCut.Controls.MainView.realVideoDuration;
 
-                                var timeExpectedToSkip = (expectedPosition); //5*60*1000
-                                var tempTimeExpectedToSkip = timeExpectedToSkip;
+                                var tempTimeExpectedToSkip = expectedPosition;
 
-                                foreach (double i in C.ActualTrimSeconds.Keys)
+                                foreach (double key in C.ActualTrimSeconds.Keys)
                                 {
-                                    var key = (double) i; //10*60*1000
 
                                     if (tempTimeExpectedToSkip >= key)
                                         tempTimeExpectedToSkip = tempTimeExpectedToSkip + (C.ActualTrimSeconds[key] - key);
@@ -1233,10 +1212,10 @@ namespace MovieCut.ViewModel
         {
             // This requires the begin marker to be inside the panel and not past the end marker.
             // The frame buttons only work while paused and after the start frame has been hidden.
-            bool boundaryBreached = MovieCut.Controls.MainView.Indicator.X1 < MovieCut.Controls.MainView.VideoAudioStackPanel.ActualWidth && MovieCut.Controls.MainView.Indicator.X1 <= MovieCut.Controls.MainView.IndicatorEnd.X1;
+            bool withinBounds = MovieCut.Controls.MainView.Indicator.X1 < MovieCut.Controls.MainView.VideoAudioStackPanel.ActualWidth && MovieCut.Controls.MainView.Indicator.X1 <= MovieCut.Controls.MainView.IndicatorEnd.X1;
 
             return (C.HasAddedVideo && !C.IsWorking && !MainHandler.VlcMovieCutter.GetVideoPlayer().IsPlaying)
-                && boundaryBreached
+                && withinBounds
                 && !MovieCut.Controls.MainView.StartFrame.IsVisible;
         }
 
@@ -1255,35 +1234,35 @@ namespace MovieCut.ViewModel
 
         public void DecreaseBeginTime(object o)
         {
-            double oldIndicatorX;
-            double newIndicatorX;
+            double beginIndicatorMilliseconds;
+            double endIndicatorMilliseconds;
 
-            var frameDuration = MainHandler.FrameRate > 0 ? Convert.ToInt32((1 / (double)MainHandler.FrameRate) * 1000) : 40;
+            var frameDuration = MainHandler.FrameRate > 0 ? Convert.ToInt32((1 / MainHandler.FrameRate) * 1000) : 40;
 
             if (C.IsCutOut && !C.IsTrim && !C.IsCombined)
             {
-                var videoFirstMillisec = C.ActualCutoutPositions.First().Key;
-                var videoSecondMillisec = C.ActualCutoutPositions.First().Value - C.ActualCutoutPositions.First().Key;
-                oldIndicatorX = TimeSpan.FromSeconds((videoFirstMillisec + (videoSecondMillisec * MovieCut.Controls.MainView.Indicator.X1) / MovieCut.Controls.MainView.TimelineCanvas.RenderSize.Width) * MovieCut.Controls.MainView.realVideoDuration).TotalMilliseconds;
-                newIndicatorX = TimeSpan.FromSeconds((videoFirstMillisec + (videoSecondMillisec * MovieCut.Controls.MainView.IndicatorEnd.X1) / MovieCut.Controls.MainView.TimelineCanvas.RenderSize.Width) * MovieCut.Controls.MainView.realVideoDuration).TotalMilliseconds;
+                var cutoutStartFraction = C.ActualCutoutPositions.First().Key;
+                var cutoutLengthFraction = C.ActualCutoutPositions.First().Value - C.ActualCutoutPositions.First().Key;
+                beginIndicatorMilliseconds = TimeSpan.FromSeconds((cutoutStartFraction + (cutoutLengthFraction * MovieCut.Controls.MainView.Indicator.X1) / MovieCut.Controls.MainView.TimelineCanvas.RenderSize.Width) * MovieCut.Controls.MainView.realVideoDuration).TotalMilliseconds;
+                endIndicatorMilliseconds = TimeSpan.FromSeconds((cutoutStartFraction + (cutoutLengthFraction * MovieCut.Controls.MainView.IndicatorEnd.X1) / MovieCut.Controls.MainView.TimelineCanvas.RenderSize.Width) * MovieCut.Controls.MainView.realVideoDuration).TotalMilliseconds;
             }
             else if (C.IsTrim || C.IsCombined)
             {
-                oldIndicatorX = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
-                newIndicatorX = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                beginIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                endIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
             }
             else
             {
-                oldIndicatorX = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGap).TotalMilliseconds;
-                newIndicatorX = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGap).TotalMilliseconds;
+                beginIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGap).TotalMilliseconds;
+                endIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGap).TotalMilliseconds;
             }
 
             try
             {
-                if (oldIndicatorX == newIndicatorX)
+                if (beginIndicatorMilliseconds == endIndicatorMilliseconds)
                 {
-                    var videoPositionInSecondsIndicator = TimeSpan.FromMilliseconds(oldIndicatorX - frameDuration).TotalSeconds;
-                    var videoPositionInSecondsIndicatorEnd = TimeSpan.FromMilliseconds(newIndicatorX - frameDuration).TotalSeconds;
+                    var videoPositionInSecondsIndicator = TimeSpan.FromMilliseconds(beginIndicatorMilliseconds - frameDuration).TotalSeconds;
+                    var videoPositionInSecondsIndicatorEnd = TimeSpan.FromMilliseconds(endIndicatorMilliseconds - frameDuration).TotalSeconds;
 
                     // Moving backwards is also bounded below by 0, so a marker cannot go before
                     // the start of the video.
@@ -1291,15 +1270,13 @@ namespace MovieCut.ViewModel
                     {
                         if (C.IsCutOut && !C.IsTrim && !C.IsCombined)
                         {
-                            var oldPosition = MovieCut.Controls.MainView.Indicator.X1;
+                            var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                            var newIndicatorMilliseconds = oldIndicatorMilliseconds - frameDuration;
 
-                            var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
-                            var newIndicatorPositionIncrease = oldIndicatorXInSeconds - frameDuration;
+                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
+                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
-                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
-
-                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
+                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).TotalSeconds * C.SecondsGapAfterEditing;
 
                             MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
@@ -1308,33 +1285,31 @@ namespace MovieCut.ViewModel
 
                             MainHandler.VlcMovieCutter.GetVideoPlayer().Position =
                                 (float)(MainHandler.VlcMovieCutter.GetVideoPlayer().Position +
-                                TimeSpan.FromMilliseconds(newIndicatorPositionIncrease - oldIndicatorXInSeconds).TotalSeconds / MovieCut.Controls.MainView.realVideoDuration);
+                                TimeSpan.FromMilliseconds(newIndicatorMilliseconds - oldIndicatorMilliseconds).TotalSeconds / MovieCut.Controls.MainView.realVideoDuration);
                         }
                         else if (C.IsTrim && !C.IsCutOut && !C.IsCombined)
                         {
                             var oldPosition = MovieCut.Controls.MainView.Indicator.X1;
-                            var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
-                            var newIndicatorPositionIncrease = oldIndicatorXInSeconds - frameDuration;
+                            var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                            var newIndicatorMilliseconds = oldIndicatorMilliseconds - frameDuration;
 
                             MovieCut.Controls.MainView.IndicatorBeginTime.Text =
-                                TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                                TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
                             MovieCut.Controls.MainView.IndicatorEndTime.Text =
-                                TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                                TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                            var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                            var newPositionToSet = oldPosition * (newIndicatorMilliseconds / oldIndicatorMilliseconds);
 
                             MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
                             MovieCut.Controls.MainView.IndicatorEnd.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.IndicatorEnd.X2 = newPositionToSet;
 
-                            var timeExpectedToSkip = (newPositionToSet / C.SecondsGapAfterEditing); //5*60*1000
-                            var tempTimeExpectedToSkip = timeExpectedToSkip;
+                            var tempTimeExpectedToSkip = newPositionToSet / C.SecondsGapAfterEditing;
 
-                            foreach (double i in C.ActualTrimSeconds.Keys)
+                            foreach (double key in C.ActualTrimSeconds.Keys)
                             {
-                                var key = (double)i; //10*60*1000
 
                                 if (tempTimeExpectedToSkip >= key)
                                     tempTimeExpectedToSkip = tempTimeExpectedToSkip + (C.ActualTrimSeconds[key] - key); //5 + (7-5)=7
@@ -1349,14 +1324,14 @@ namespace MovieCut.ViewModel
                         {
                             var oldPosition = MovieCut.Controls.MainView.Indicator.X1;
 
-                            var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                            var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
 
-                            var newIndicatorPositionIncrease = oldIndicatorXInSeconds - frameDuration;
+                            var newIndicatorMilliseconds = oldIndicatorMilliseconds - frameDuration;
 
-                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
-                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
+                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                            var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                            var newPositionToSet = oldPosition * (newIndicatorMilliseconds / oldIndicatorMilliseconds);
 
                             MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
@@ -1369,12 +1344,10 @@ namespace MovieCut.ViewModel
                             var positionToMove = cutoutPositionOnVideo + calculatedCutoutPositionOnVideo;
                             var expectedPosition = positionToMove * MovieCut.Controls.MainView.realVideoDuration;
 
-                            var timeExpectedToSkip = (expectedPosition); //5*60*1000
-                            var tempTimeExpectedToSkip = timeExpectedToSkip;
+                            var tempTimeExpectedToSkip = expectedPosition;
 
-                            foreach (double i in C.ActualTrimSeconds.Keys)
+                            foreach (double key in C.ActualTrimSeconds.Keys)
                             {
-                                var key = (double)i; //10*60*1000
 
                                 if (tempTimeExpectedToSkip >= key)
                                     tempTimeExpectedToSkip = tempTimeExpectedToSkip + (C.ActualTrimSeconds[key] - key); //5 + (7-5)=7
@@ -1408,19 +1381,18 @@ namespace MovieCut.ViewModel
                 {
                     if (MovieCut.Controls.MainView.Indicator.X1 <= MovieCut.Controls.MainView.IndicatorEnd.X1)
                     {
-                        var videoPositionInSecondsIndicator = TimeSpan.FromMilliseconds(oldIndicatorX - frameDuration).TotalSeconds;
+                        var videoPositionInSecondsIndicator = TimeSpan.FromMilliseconds(beginIndicatorMilliseconds - frameDuration).TotalSeconds;
 
                         if (videoPositionInSecondsIndicator <= MovieCut.Controls.MainView.realVideoDuration && videoPositionInSecondsIndicator >= 0)
                         {
                             if (C.IsCutOut && !C.IsTrim && !C.IsCombined)
                             {
-                                var oldPosition = MovieCut.Controls.MainView.Indicator.X1;
-                                var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
-                                var newIndicatorPositionIncrease = oldIndicatorXInSeconds - frameDuration;
+                                var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                                var newIndicatorMilliseconds = oldIndicatorMilliseconds - frameDuration;
 
-                                MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                                MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                                var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
+                                var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).TotalSeconds * C.SecondsGapAfterEditing;
 
                                 MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                                 MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
@@ -1437,23 +1409,21 @@ namespace MovieCut.ViewModel
                             {
                                 var oldPosition = MovieCut.Controls.MainView.Indicator.X1;
 
-                                var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                                var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
 
-                                var newIndicatorPositionIncrease = oldIndicatorXInSeconds - frameDuration;
+                                var newIndicatorMilliseconds = oldIndicatorMilliseconds - frameDuration;
 
-                                MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                                MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                                var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                                var newPositionToSet = oldPosition * (newIndicatorMilliseconds / oldIndicatorMilliseconds);
 
                                 MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                                 MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
 
-                                var timeExpectedToSkip = newPositionToSet / C.SecondsGapAfterEditing; //5*60*1000
-                                var tempTimeExpectedToSkip = timeExpectedToSkip;
+                                var tempTimeExpectedToSkip = newPositionToSet / C.SecondsGapAfterEditing;
 
-                                foreach (double i in C.ActualTrimSeconds.Keys)
+                                foreach (double key in C.ActualTrimSeconds.Keys)
                                 {
-                                    var key = (double)i; //10*60*1000
 
                                     if (tempTimeExpectedToSkip >= key)
                                         tempTimeExpectedToSkip = tempTimeExpectedToSkip + (C.ActualTrimSeconds[key] - key); //5 + (7-5)=7
@@ -1470,13 +1440,13 @@ namespace MovieCut.ViewModel
                             {
                                 var oldPosition = MovieCut.Controls.MainView.Indicator.X1;
 
-                                var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                                var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
 
-                                var newIndicatorPositionIncrease = oldIndicatorXInSeconds - frameDuration;
+                                var newIndicatorMilliseconds = oldIndicatorMilliseconds - frameDuration;
 
-                                MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                                MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                                var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                                var newPositionToSet = oldPosition * (newIndicatorMilliseconds / oldIndicatorMilliseconds);
 
                                 MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                                 MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
@@ -1486,12 +1456,10 @@ namespace MovieCut.ViewModel
                                 var positionToMove = cutoutPositionOnVideo + calculatedCutoutPositionOnVideo;
                                 var expectedPosition = positionToMove * MovieCut.Controls.MainView.realVideoDuration;
 
-                                var timeExpectedToSkip = (expectedPosition); //5*60*1000
-                                var tempTimeExpectedToSkip = timeExpectedToSkip;
+                                var tempTimeExpectedToSkip = expectedPosition;
 
-                                foreach (double i in C.ActualTrimSeconds.Keys)
+                                foreach (double key in C.ActualTrimSeconds.Keys)
                                 {
-                                    var key = (double)i; //10*60*1000
 
                                     if (tempTimeExpectedToSkip >= key)
                                         tempTimeExpectedToSkip = tempTimeExpectedToSkip + (C.ActualTrimSeconds[key] - key); //5 + (7-5)=7
@@ -1554,10 +1522,10 @@ namespace MovieCut.ViewModel
         {
             // Only a negative begin marker disables this command. The 0 lower bound is enforced
             // inside DecreaseBeginTime.
-            bool boundaryBreached = MovieCut.Controls.MainView.Indicator.X1 >= 0;
+            bool withinBounds = MovieCut.Controls.MainView.Indicator.X1 >= 0;
 
             return (C.HasAddedVideo && !C.IsWorking && !MainHandler.VlcMovieCutter.GetVideoPlayer().IsPlaying)
-                && boundaryBreached
+                && withinBounds
                 && !MovieCut.Controls.MainView.StartFrame.IsVisible;
         }
 
@@ -1576,77 +1544,72 @@ namespace MovieCut.ViewModel
 
         public void IncreaseEndTime(object o)
         {
-            double oldIndicatorX;
-            double newIndicatorX;
+            double beginIndicatorMilliseconds;
+            double endIndicatorMilliseconds;
 
-            var frameDuration = MainHandler.FrameRate > 0 ? Convert.ToInt32((1 / (double)MainHandler.FrameRate) * 1000) : 40;
+            var frameDuration = MainHandler.FrameRate > 0 ? Convert.ToInt32((1 / MainHandler.FrameRate) * 1000) : 40;
 
             if (C.IsCutOut && !C.IsTrim && !C.IsCombined)
             {
-                var videoFirstMillisec = C.ActualCutoutPositions.First().Key;
-                var videoSecondMillisec = C.ActualCutoutPositions.First().Value - C.ActualCutoutPositions.First().Key;
-                oldIndicatorX = TimeSpan.FromSeconds((videoFirstMillisec + (videoSecondMillisec * MovieCut.Controls.MainView.Indicator.X1) / MovieCut.Controls.MainView.TimelineCanvas.RenderSize.Width) * MovieCut.Controls.MainView.realVideoDuration).TotalMilliseconds;
-                newIndicatorX = TimeSpan.FromSeconds((videoFirstMillisec + (videoSecondMillisec * MovieCut.Controls.MainView.IndicatorEnd.X1) / MovieCut.Controls.MainView.TimelineCanvas.RenderSize.Width) * MovieCut.Controls.MainView.realVideoDuration).TotalMilliseconds;
+                var cutoutStartFraction = C.ActualCutoutPositions.First().Key;
+                var cutoutLengthFraction = C.ActualCutoutPositions.First().Value - C.ActualCutoutPositions.First().Key;
+                beginIndicatorMilliseconds = TimeSpan.FromSeconds((cutoutStartFraction + (cutoutLengthFraction * MovieCut.Controls.MainView.Indicator.X1) / MovieCut.Controls.MainView.TimelineCanvas.RenderSize.Width) * MovieCut.Controls.MainView.realVideoDuration).TotalMilliseconds;
+                endIndicatorMilliseconds = TimeSpan.FromSeconds((cutoutStartFraction + (cutoutLengthFraction * MovieCut.Controls.MainView.IndicatorEnd.X1) / MovieCut.Controls.MainView.TimelineCanvas.RenderSize.Width) * MovieCut.Controls.MainView.realVideoDuration).TotalMilliseconds;
             }
             else if (C.IsTrim || C.IsCombined)
             {
-                oldIndicatorX = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
-                newIndicatorX = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                beginIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                endIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
             }
             else
             {
-                oldIndicatorX = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGap).TotalMilliseconds;
-                newIndicatorX = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGap).TotalMilliseconds;
+                beginIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGap).TotalMilliseconds;
+                endIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGap).TotalMilliseconds;
             }
 
             try
             {
-                if (oldIndicatorX == newIndicatorX)
+                if (beginIndicatorMilliseconds == endIndicatorMilliseconds)
                 {
-                    var videoPositionInSecondsIndicator = TimeSpan.FromMilliseconds(oldIndicatorX + frameDuration).TotalSeconds;
-                    var videoPositionInSecondsIndicatorEnd = TimeSpan.FromMilliseconds(newIndicatorX + frameDuration).TotalSeconds;
+                    var videoPositionInSecondsIndicator = TimeSpan.FromMilliseconds(beginIndicatorMilliseconds + frameDuration).TotalSeconds;
+                    var videoPositionInSecondsIndicatorEnd = TimeSpan.FromMilliseconds(endIndicatorMilliseconds + frameDuration).TotalSeconds;
 
                     if (videoPositionInSecondsIndicator <= MovieCut.Controls.MainView.realVideoDuration && videoPositionInSecondsIndicatorEnd <= MovieCut.Controls.MainView.realVideoDuration)
                     {
                         if (C.IsCutOut && !C.IsTrim && !C.IsCombined)
                         {
-                            var oldPosition = MovieCut.Controls.MainView.IndicatorEnd.X1;
-
-                            var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1/C.SecondsGapAfterEditing).TotalMilliseconds;
-                            var newIndicatorPositionIncrease = oldIndicatorXInSeconds + frameDuration;
-                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
-                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
-                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
+                            var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1/C.SecondsGapAfterEditing).TotalMilliseconds;
+                            var newIndicatorMilliseconds = oldIndicatorMilliseconds + frameDuration;
+                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
+                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
+                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).TotalSeconds * C.SecondsGapAfterEditing;
 
                             MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
                             MovieCut.Controls.MainView.IndicatorEnd.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.IndicatorEnd.X2 = newPositionToSet;
                             
-                            MainHandler.VlcMovieCutter.GetVideoPlayer().Position = (float)(MainHandler.VlcMovieCutter.GetVideoPlayer().Position + TimeSpan.FromMilliseconds(newIndicatorPositionIncrease - oldIndicatorXInSeconds).TotalSeconds / MovieCut.Controls.MainView.realVideoDuration);
+                            MainHandler.VlcMovieCutter.GetVideoPlayer().Position = (float)(MainHandler.VlcMovieCutter.GetVideoPlayer().Position + TimeSpan.FromMilliseconds(newIndicatorMilliseconds - oldIndicatorMilliseconds).TotalSeconds / MovieCut.Controls.MainView.realVideoDuration);
                         }
 
                         else if (C.IsTrim && !C.IsCutOut && !C.IsCombined)
                         {
-                            var oldPosition = MovieCut.Controls.MainView.Indicator.X1;
-                            var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
-                            var newIndicatorPositionIncrease = oldIndicatorXInSeconds + frameDuration;
-                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
-                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                            var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                            var newIndicatorMilliseconds = oldIndicatorMilliseconds + frameDuration;
+                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
+                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
+                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).TotalSeconds * C.SecondsGapAfterEditing;
 
                             MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
                             MovieCut.Controls.MainView.IndicatorEnd.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.IndicatorEnd.X2 = newPositionToSet;
 
-                            var timeExpectedToSkip = (newPositionToSet / C.SecondsGapAfterEditing); //5*60*1000
-                            var tempTimeExpectedToSkip = timeExpectedToSkip;
+                            var tempTimeExpectedToSkip = newPositionToSet / C.SecondsGapAfterEditing;
 
-                            foreach (double i in C.ActualTrimSeconds.Keys)
+                            foreach (double key in C.ActualTrimSeconds.Keys)
                             {
-                                var key = (double)i; //10*60*1000
 
                                 if (tempTimeExpectedToSkip >= key)
                                     tempTimeExpectedToSkip = tempTimeExpectedToSkip + (C.ActualTrimSeconds[key] - key); //5 + (7-5)=7
@@ -1660,17 +1623,15 @@ namespace MovieCut.ViewModel
                         
                         else if (C.IsCombined)
                         {
-                            var oldPosition = MovieCut.Controls.MainView.Indicator.X1;
+                            var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
                             
-                            var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                            var newIndicatorMilliseconds = oldIndicatorMilliseconds + frameDuration;
                             
-                            var newIndicatorPositionIncrease = oldIndicatorXInSeconds + frameDuration;
+                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
                             
-                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
-                            
-                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
+                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).TotalSeconds * C.SecondsGapAfterEditing;
 
                             MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
@@ -1683,12 +1644,10 @@ namespace MovieCut.ViewModel
                             var positionToMove = cutoutPositionOnVideo + calculatedCutoutPositionOnVideo;
                             var expectedPosition = positionToMove * MovieCut.Controls.MainView.realVideoDuration;
 
-                            var timeExpectedToSkip = (expectedPosition); //5*60*1000
-                            var tempTimeExpectedToSkip = timeExpectedToSkip;
+                            var tempTimeExpectedToSkip = expectedPosition;
 
-                            foreach (double i in C.ActualTrimSeconds.Keys)
+                            foreach (double key in C.ActualTrimSeconds.Keys)
                             {
-                                var key = (double)i; //10*60*1000
 
                                 if (tempTimeExpectedToSkip >= key)
                                     tempTimeExpectedToSkip = tempTimeExpectedToSkip + (C.ActualTrimSeconds[key] - key); //5 + (7-5)=7
@@ -1724,7 +1683,7 @@ namespace MovieCut.ViewModel
                     {
                         // When the markers are apart, only the end marker moves. The begin
                         // marker's time and the player start are left unchanged.
-                        var videoPositionInSecondsIndicatorEnd = TimeSpan.FromMilliseconds(newIndicatorX + frameDuration).TotalSeconds;
+                        var videoPositionInSecondsIndicatorEnd = TimeSpan.FromMilliseconds(endIndicatorMilliseconds + frameDuration).TotalSeconds;
 
                         if (videoPositionInSecondsIndicatorEnd <= MovieCut.Controls.MainView.realVideoDuration)
                         {
@@ -1732,12 +1691,12 @@ namespace MovieCut.ViewModel
                             {
                                 var oldPosition = MovieCut.Controls.MainView.IndicatorEnd.X1;
 
-                                var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
-                                var newIndicatorPositionIncrease = oldIndicatorXInSeconds + frameDuration;
+                                var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                                var newIndicatorMilliseconds = oldIndicatorMilliseconds + frameDuration;
 
-                                MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                                MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                                var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                                var newPositionToSet = oldPosition * (newIndicatorMilliseconds / oldIndicatorMilliseconds);
 
                                 MovieCut.Controls.MainView.IndicatorEnd.X1 = newPositionToSet;
                                 MovieCut.Controls.MainView.IndicatorEnd.X2 = newPositionToSet;
@@ -1756,22 +1715,20 @@ namespace MovieCut.ViewModel
                             {
                                 var oldPosition = MovieCut.Controls.MainView.IndicatorEnd.X1;
 
-                                var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
-                                var newIndicatorPositionIncrease = oldIndicatorXInSeconds + frameDuration;
+                                var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                                var newIndicatorMilliseconds = oldIndicatorMilliseconds + frameDuration;
 
-                                MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                                MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                                var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                                var newPositionToSet = oldPosition * (newIndicatorMilliseconds / oldIndicatorMilliseconds);
 
                                 MovieCut.Controls.MainView.IndicatorEnd.X1 = newPositionToSet;
                                 MovieCut.Controls.MainView.IndicatorEnd.X2 = newPositionToSet;
 
-                                var timeExpectedToSkip = newPositionToSet / C.SecondsGapAfterEditing; //5*60*1000
-                                var tempTimeExpectedToSkip = timeExpectedToSkip;
+                                var tempTimeExpectedToSkip = newPositionToSet / C.SecondsGapAfterEditing;
 
-                                foreach (double i in C.ActualTrimSeconds.Keys)
+                                foreach (double key in C.ActualTrimSeconds.Keys)
                                 {
-                                    var key = (double)i; //10*60*1000
 
                                     if (tempTimeExpectedToSkip >= key)
                                         tempTimeExpectedToSkip = tempTimeExpectedToSkip + (C.ActualTrimSeconds[key] - key); //5 + (7-5)=7
@@ -1792,13 +1749,13 @@ namespace MovieCut.ViewModel
                                 
                                 var oldPosition = MovieCut.Controls.MainView.IndicatorEnd.X1;
                                 
-                                var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                                var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
                                 
-                                var newIndicatorPositionIncrease = oldIndicatorXInSeconds + frameDuration;
+                                var newIndicatorMilliseconds = oldIndicatorMilliseconds + frameDuration;
                                 
-                                MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                                MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                                var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                                var newPositionToSet = oldPosition * (newIndicatorMilliseconds / oldIndicatorMilliseconds);
 
                                 MovieCut.Controls.MainView.IndicatorEnd.X1 = newPositionToSet;
                                 
@@ -1809,12 +1766,10 @@ namespace MovieCut.ViewModel
                                 var positionToMove = cutoutPositionOnVideo + calculatedCutoutPositionOnVideo;
                                 var expectedPosition = positionToMove * MovieCut.Controls.MainView.realVideoDuration;
 
-                                var timeExpectedToSkip = (expectedPosition); //5*60*1000
-                                var tempTimeExpectedToSkip = timeExpectedToSkip;
+                                var tempTimeExpectedToSkip = expectedPosition;
 
-                                foreach (double i in C.ActualTrimSeconds.Keys)
+                                foreach (double key in C.ActualTrimSeconds.Keys)
                                 {
-                                    var key = (double)i; //10*60*1000
 
                                     if (tempTimeExpectedToSkip >= key)
                                         tempTimeExpectedToSkip = tempTimeExpectedToSkip + (C.ActualTrimSeconds[key] - key); //5 + (7-5)=7
@@ -1876,10 +1831,10 @@ namespace MovieCut.ViewModel
         private bool CanExecuteIncreaseEndTime(object o)
         {
             // The end marker may advance only while it is left of the panel's width.
-            bool boundaryBreached = MovieCut.Controls.MainView.IndicatorEnd.X1 < MovieCut.Controls.MainView.VideoAudioStackPanel.ActualWidth;
+            bool withinBounds = MovieCut.Controls.MainView.IndicatorEnd.X1 < MovieCut.Controls.MainView.VideoAudioStackPanel.ActualWidth;
 
             return (C.HasAddedVideo && !C.IsWorking && !MainHandler.VlcMovieCutter.GetVideoPlayer().IsPlaying)
-                && boundaryBreached
+                && withinBounds
                 && !MovieCut.Controls.MainView.StartFrame.IsVisible;
         }
 
@@ -1899,49 +1854,47 @@ namespace MovieCut.ViewModel
 
         public void DecreaseEndTime(object o)
         {
-            double oldIndicatorX;
-            double newIndicatorX;
+            double beginIndicatorMilliseconds;
+            double endIndicatorMilliseconds;
 
-            var frameDuration = MainHandler.FrameRate > 0 ? Convert.ToInt32((1 / (double)MainHandler.FrameRate) * 1000) : 40;
+            var frameDuration = MainHandler.FrameRate > 0 ? Convert.ToInt32((1 / MainHandler.FrameRate) * 1000) : 40;
 
             if (C.IsCutOut && !C.IsTrim && !C.IsCombined)
             {
-                var videoFirstMillisec = C.ActualCutoutPositions.First().Key;
-                var videoSecondMillisec = C.ActualCutoutPositions.First().Value - C.ActualCutoutPositions.First().Key;
-                oldIndicatorX = TimeSpan.FromSeconds((videoFirstMillisec + (videoSecondMillisec * MovieCut.Controls.MainView.Indicator.X1) / MovieCut.Controls.MainView.TimelineCanvas.RenderSize.Width) * MovieCut.Controls.MainView.realVideoDuration).TotalMilliseconds;
-                newIndicatorX = TimeSpan.FromSeconds((videoFirstMillisec + (videoSecondMillisec * MovieCut.Controls.MainView.IndicatorEnd.X1) / MovieCut.Controls.MainView.TimelineCanvas.RenderSize.Width) * MovieCut.Controls.MainView.realVideoDuration).TotalMilliseconds;
+                var cutoutStartFraction = C.ActualCutoutPositions.First().Key;
+                var cutoutLengthFraction = C.ActualCutoutPositions.First().Value - C.ActualCutoutPositions.First().Key;
+                beginIndicatorMilliseconds = TimeSpan.FromSeconds((cutoutStartFraction + (cutoutLengthFraction * MovieCut.Controls.MainView.Indicator.X1) / MovieCut.Controls.MainView.TimelineCanvas.RenderSize.Width) * MovieCut.Controls.MainView.realVideoDuration).TotalMilliseconds;
+                endIndicatorMilliseconds = TimeSpan.FromSeconds((cutoutStartFraction + (cutoutLengthFraction * MovieCut.Controls.MainView.IndicatorEnd.X1) / MovieCut.Controls.MainView.TimelineCanvas.RenderSize.Width) * MovieCut.Controls.MainView.realVideoDuration).TotalMilliseconds;
             }
             else if (C.IsTrim || C.IsCombined)
             {
-                oldIndicatorX = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
-                newIndicatorX = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                beginIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                endIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
             }
             else
             {
-                oldIndicatorX = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGap).TotalMilliseconds;
-                newIndicatorX = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGap).TotalMilliseconds;
+                beginIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGap).TotalMilliseconds;
+                endIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGap).TotalMilliseconds;
             }
 
 
             try
             {
-                if (oldIndicatorX == newIndicatorX)
+                if (beginIndicatorMilliseconds == endIndicatorMilliseconds)
                 {
-                    var videoPositionInSecondsIndicator = TimeSpan.FromMilliseconds(oldIndicatorX - frameDuration).TotalSeconds;
-                    var videoPositionInSecondsIndicatorEnd = TimeSpan.FromMilliseconds(newIndicatorX - frameDuration).TotalSeconds;
+                    var videoPositionInSecondsIndicator = TimeSpan.FromMilliseconds(beginIndicatorMilliseconds - frameDuration).TotalSeconds;
+                    var videoPositionInSecondsIndicatorEnd = TimeSpan.FromMilliseconds(endIndicatorMilliseconds - frameDuration).TotalSeconds;
 
                     if (videoPositionInSecondsIndicator <= MovieCut.Controls.MainView.realVideoDuration && videoPositionInSecondsIndicatorEnd <= MovieCut.Controls.MainView.realVideoDuration && videoPositionInSecondsIndicator >= 0 && videoPositionInSecondsIndicatorEnd >= 0)
                     {
                         if (C.IsCutOut && !C.IsTrim && !C.IsCombined)
                         {
-                            var oldPosition = MovieCut.Controls.MainView.Indicator.X1;
+                            var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                            var newIndicatorMilliseconds = oldIndicatorMilliseconds - frameDuration;
+                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
+                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                            var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
-                            var newIndicatorPositionIncrease = oldIndicatorXInSeconds - frameDuration;
-                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
-                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
-
-                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).TotalSeconds * C.SecondsGapAfterEditing;
+                            var newPositionToSet = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).TotalSeconds * C.SecondsGapAfterEditing;
 
                             MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
@@ -1950,29 +1903,27 @@ namespace MovieCut.ViewModel
 
                             MainHandler.VlcMovieCutter.GetVideoPlayer().Position =
                                 (float)(MainHandler.VlcMovieCutter.GetVideoPlayer().Position +
-                                TimeSpan.FromMilliseconds(newIndicatorPositionIncrease - oldIndicatorXInSeconds).TotalSeconds / MovieCut.Controls.MainView.realVideoDuration);
+                                TimeSpan.FromMilliseconds(newIndicatorMilliseconds - oldIndicatorMilliseconds).TotalSeconds / MovieCut.Controls.MainView.realVideoDuration);
                         }
                         else if (C.IsTrim && !C.IsCutOut && !C.IsCombined)
                         {
                             var oldPosition = MovieCut.Controls.MainView.Indicator.X1;
-                            var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
-                            var newIndicatorPositionIncrease = oldIndicatorXInSeconds - frameDuration;
-                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
-                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                            var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                            var newIndicatorMilliseconds = oldIndicatorMilliseconds - frameDuration;
+                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
+                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                            var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                            var newPositionToSet = oldPosition * (newIndicatorMilliseconds / oldIndicatorMilliseconds);
 
                             MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
                             MovieCut.Controls.MainView.IndicatorEnd.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.IndicatorEnd.X2 = newPositionToSet;
 
-                            var timeExpectedToSkip = (newPositionToSet / C.SecondsGapAfterEditing); //5*60*1000
-                            var tempTimeExpectedToSkip = timeExpectedToSkip;
+                            var tempTimeExpectedToSkip = newPositionToSet / C.SecondsGapAfterEditing;
 
-                            foreach (double i in C.ActualTrimSeconds.Keys)
+                            foreach (double key in C.ActualTrimSeconds.Keys)
                             {
-                                var key = (double)i; //10*60*1000
 
                                 if (tempTimeExpectedToSkip >= key)
                                     tempTimeExpectedToSkip = tempTimeExpectedToSkip + (C.ActualTrimSeconds[key] - key); //5 + (7-5)=7
@@ -1987,15 +1938,15 @@ namespace MovieCut.ViewModel
                         {
                             var oldPosition = MovieCut.Controls.MainView.Indicator.X1;
                             
-                            var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                            var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.Indicator.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
                             
-                            var newIndicatorPositionIncrease = oldIndicatorXInSeconds - frameDuration;
+                            var newIndicatorMilliseconds = oldIndicatorMilliseconds - frameDuration;
                             
-                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                            MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
                             
-                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                            MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                            var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                            var newPositionToSet = oldPosition * (newIndicatorMilliseconds / oldIndicatorMilliseconds);
 
                             MovieCut.Controls.MainView.Indicator.X1 = newPositionToSet;
                             MovieCut.Controls.MainView.Indicator.X2 = newPositionToSet;
@@ -2008,12 +1959,10 @@ namespace MovieCut.ViewModel
                             var positionToMove = cutoutPositionOnVideo + calculatedCutoutPositionOnVideo;
                             var expectedPosition = positionToMove * MovieCut.Controls.MainView.realVideoDuration;
 
-                            var timeExpectedToSkip = (expectedPosition); //5*60*1000
-                            var tempTimeExpectedToSkip = timeExpectedToSkip;
+                            var tempTimeExpectedToSkip = expectedPosition;
 
-                            foreach (double i in C.ActualTrimSeconds.Keys)
+                            foreach (double key in C.ActualTrimSeconds.Keys)
                             {
-                                var key = (double)i; //10*60*1000
 
                                 if (tempTimeExpectedToSkip >= key)
                                     tempTimeExpectedToSkip = tempTimeExpectedToSkip + (C.ActualTrimSeconds[key] - key); //5 + (7-5)=7
@@ -2047,7 +1996,7 @@ namespace MovieCut.ViewModel
                 {
                     if (MovieCut.Controls.MainView.Indicator.X1 <= MovieCut.Controls.MainView.IndicatorEnd.X1)
                     {
-                        var videoPositionInSecondsIndicatorEnd = TimeSpan.FromMilliseconds(newIndicatorX - frameDuration).TotalSeconds;
+                        var videoPositionInSecondsIndicatorEnd = TimeSpan.FromMilliseconds(endIndicatorMilliseconds - frameDuration).TotalSeconds;
 
                         if (videoPositionInSecondsIndicatorEnd <= MovieCut.Controls.MainView.realVideoDuration && videoPositionInSecondsIndicatorEnd >= 0)
                         {
@@ -2055,12 +2004,12 @@ namespace MovieCut.ViewModel
                             {
                                 var oldPosition = MovieCut.Controls.MainView.IndicatorEnd.X1;
 
-                                var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
-                                var newIndicatorPositionIncrease = oldIndicatorXInSeconds - frameDuration;
+                                var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                                var newIndicatorMilliseconds = oldIndicatorMilliseconds - frameDuration;
 
-                                MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                                MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                                var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                                var newPositionToSet = oldPosition * (newIndicatorMilliseconds / oldIndicatorMilliseconds);
 
                                 MovieCut.Controls.MainView.IndicatorEnd.X1 = newPositionToSet;
                                 MovieCut.Controls.MainView.IndicatorEnd.X2 = newPositionToSet;
@@ -2077,22 +2026,20 @@ namespace MovieCut.ViewModel
                             {
                                 var oldPosition = MovieCut.Controls.MainView.IndicatorEnd.X1;
 
-                                var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
-                                var newIndicatorPositionIncrease = oldIndicatorXInSeconds - frameDuration;
+                                var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                                var newIndicatorMilliseconds = oldIndicatorMilliseconds - frameDuration;
 
-                                MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                                MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                                var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                                var newPositionToSet = oldPosition * (newIndicatorMilliseconds / oldIndicatorMilliseconds);
 
                                 MovieCut.Controls.MainView.IndicatorEnd.X1 = newPositionToSet;
                                 MovieCut.Controls.MainView.IndicatorEnd.X2 = newPositionToSet;
 
-                                var timeExpectedToSkip = newPositionToSet / C.SecondsGapAfterEditing; //5*60*1000
-                                var tempTimeExpectedToSkip = timeExpectedToSkip;
+                                var tempTimeExpectedToSkip = newPositionToSet / C.SecondsGapAfterEditing;
 
-                                foreach (double i in C.ActualTrimSeconds.Keys)
+                                foreach (double key in C.ActualTrimSeconds.Keys)
                                 {
-                                    var key = (double)i; //10*60*1000
 
                                     if (tempTimeExpectedToSkip >= key)
                                         tempTimeExpectedToSkip = tempTimeExpectedToSkip + (C.ActualTrimSeconds[key] - key); //5 + (7-5)=7
@@ -2109,15 +2056,15 @@ namespace MovieCut.ViewModel
                             {
                                 var oldPosition = MovieCut.Controls.MainView.IndicatorEnd.X1;
                                 
-                                var oldIndicatorXInSeconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
+                                var oldIndicatorMilliseconds = TimeSpan.FromSeconds(MovieCut.Controls.MainView.IndicatorEnd.X1 / C.SecondsGapAfterEditing).TotalMilliseconds;
                                 
-                                var newIndicatorPositionIncrease = oldIndicatorXInSeconds - frameDuration;
+                                var newIndicatorMilliseconds = oldIndicatorMilliseconds - frameDuration;
                                 
-                                MovieCut.Controls.MainView.IndicatorEndTime.Text =  TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                                MovieCut.Controls.MainView.IndicatorEndTime.Text =  TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                                MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorPositionIncrease).ToString("g");
+                                MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromMilliseconds(newIndicatorMilliseconds).ToString("g");
 
-                                var newPositionToSet = oldPosition * (newIndicatorPositionIncrease / oldIndicatorXInSeconds);
+                                var newPositionToSet = oldPosition * (newIndicatorMilliseconds / oldIndicatorMilliseconds);
 
                                 MovieCut.Controls.MainView.IndicatorEnd.X1 = newPositionToSet;
                                 
@@ -2128,12 +2075,10 @@ namespace MovieCut.ViewModel
                                 var positionToMove = cutoutPositionOnVideo + calculatedCutoutPositionOnVideo;
                                 var expectedPosition = positionToMove * MovieCut.Controls.MainView.realVideoDuration;
 
-                                var timeExpectedToSkip = (expectedPosition); //5*60*1000
-                                var tempTimeExpectedToSkip = timeExpectedToSkip;
+                                var tempTimeExpectedToSkip = expectedPosition;
 
-                                foreach (double i in C.ActualTrimSeconds.Keys)
+                                foreach (double key in C.ActualTrimSeconds.Keys)
                                 {
-                                    var key = (double)i; //10*60*1000
 
                                     if (tempTimeExpectedToSkip >= key)
                                         tempTimeExpectedToSkip = tempTimeExpectedToSkip + (C.ActualTrimSeconds[key] - key); //5 + (7-5)=7
@@ -2195,10 +2140,10 @@ namespace MovieCut.ViewModel
         private bool CanExecuteDecreaseEndTime(object o)
         {
             // The end marker may not go below 0 or before the begin marker.
-            bool boundaryBreached = MovieCut.Controls.MainView.IndicatorEnd.X1 >= 0 && MovieCut.Controls.MainView.IndicatorEnd.X1 >= MovieCut.Controls.MainView.Indicator.X1;
+            bool withinBounds = MovieCut.Controls.MainView.IndicatorEnd.X1 >= 0 && MovieCut.Controls.MainView.IndicatorEnd.X1 >= MovieCut.Controls.MainView.Indicator.X1;
 
             return (C.HasAddedVideo && !C.IsWorking && !MainHandler.VlcMovieCutter.GetVideoPlayer().IsPlaying)
-                && boundaryBreached
+                && withinBounds
                 && !MovieCut.Controls.MainView.StartFrame.IsVisible;
         }
 
@@ -2221,20 +2166,20 @@ namespace MovieCut.ViewModel
             {
                 if (!C.IsCutOut)
                 {
-                    var videoDurationResisted = MovieCut.Controls.MainView.SelectedDuration.TotalSeconds;
-                    C.CutoutDuration = videoDurationResisted;
-                    MovieCut.Controls.MainView.UpdateTimeline(videoDurationResisted);
+                    var cutoutDuration = MovieCut.Controls.MainView.SelectedDuration.TotalSeconds;
+                    C.CutoutDuration = cutoutDuration;
+                    MovieCut.Controls.MainView.UpdateTimeline(cutoutDuration);
 
                     var size = MovieCut.Controls.MainView.TimelineCanvas.RenderSize;
                     // This gives pixels per second of the shortened timeline, which TrackPlaying
                     // adds on each one-second tick. Example: 800 px for 20 s gives 40 px per
                     // second.
-                    C.SecondsGapAfterEditing = size.Width / videoDurationResisted;
+                    C.SecondsGapAfterEditing = size.Width / cutoutDuration;
 
                     // Both ends are stored as fractions of the full duration, which is the unit
                     // the player's Position uses. Example: 30 s of 120 s gives 0.25.
-                    var positionMillisecondsOne = MovieCut.Controls.MainView.StartPosition.TotalSeconds / MovieCut.Controls.MainView.realVideoDuration;
-                    var positionMillisecondsTwo = MovieCut.Controls.MainView.EndPosition.TotalSeconds / MovieCut.Controls.MainView.realVideoDuration;
+                    var cutoutStartFraction = MovieCut.Controls.MainView.StartPosition.TotalSeconds / MovieCut.Controls.MainView.realVideoDuration;
+                    var cutoutEndFraction = MovieCut.Controls.MainView.EndPosition.TotalSeconds / MovieCut.Controls.MainView.realVideoDuration;
 
 
                     // Only one cut-out range is kept. Clearing first also stops Add from throwing
@@ -2242,26 +2187,26 @@ namespace MovieCut.ViewModel
                     if (C.ActualCutoutPositions.Count > 0)
                         C.ActualCutoutPositions.Clear();
 
-                    C.ActualCutoutPositions.Add((double)positionMillisecondsOne, (double)positionMillisecondsTwo);
+                    C.ActualCutoutPositions.Add(cutoutStartFraction, cutoutEndFraction);
                 }
 
                 else if (C.IsCutOut)
                 {
-                    var videoDurationResistedSeconds = MovieCut.Controls.MainView.SelectedDuration.TotalSeconds;
+                    var cutoutDuration = MovieCut.Controls.MainView.SelectedDuration.TotalSeconds;
 
-                    C.CutoutDuration = videoDurationResistedSeconds;
-                    MovieCut.Controls.MainView.UpdateTimeline(videoDurationResistedSeconds);
+                    C.CutoutDuration = cutoutDuration;
+                    MovieCut.Controls.MainView.UpdateTimeline(cutoutDuration);
                     
                     var size = MovieCut.Controls.MainView.TimelineCanvas.RenderSize;
-                    C.SecondsGapAfterEditing = size.Width / videoDurationResistedSeconds;
+                    C.SecondsGapAfterEditing = size.Width / cutoutDuration;
 
-                    var positionSecondsOne = MovieCut.Controls.MainView.StartPosition.TotalSeconds / MovieCut.Controls.MainView.realVideoDuration;
-                    var positionSecondsTwo = MovieCut.Controls.MainView.EndPosition.TotalSeconds / MovieCut.Controls.MainView.realVideoDuration;
+                    var cutoutStartFraction = MovieCut.Controls.MainView.StartPosition.TotalSeconds / MovieCut.Controls.MainView.realVideoDuration;
+                    var cutoutEndFraction = MovieCut.Controls.MainView.EndPosition.TotalSeconds / MovieCut.Controls.MainView.realVideoDuration;
                     
                     if (C.ActualCutoutPositions.Count > 0)
                         C.ActualCutoutPositions.Clear();
 
-                    C.ActualCutoutPositions.Add((double)positionSecondsOne, (double)positionSecondsTwo);
+                    C.ActualCutoutPositions.Add(cutoutStartFraction, cutoutEndFraction);
                 }
 
 
@@ -2422,7 +2367,7 @@ namespace MovieCut.ViewModel
                     C.JoinedVideosList.Add(path);
                     C.Instance.SetChangePending();
 
-                    var itemToAdd = new JoinedVideoFrame(path, filename, parentControl);
+                    new JoinedVideoFrame(path, filename, parentControl);
                 }
             }
             catch (Exception ex)
@@ -2551,58 +2496,58 @@ namespace MovieCut.ViewModel
                 {
                     // A trim is applied to the cut-out length if a cut-out exists, otherwise to
                     // the full video. Example: 120 s with 20 s selected leaves 100 s.
-                    var videoDurationResisted = C.CutoutDuration!=0? C.CutoutDuration:MovieCut.Controls.MainView.realVideoDuration; 
+                    var durationBeforeTrim = C.CutoutDuration!=0? C.CutoutDuration:MovieCut.Controls.MainView.realVideoDuration; 
 
-                    var springenVideo = videoDurationResisted - MovieCut.Controls.MainView.SelectedDuration.TotalSeconds;
-                    C.DurationAfterTrim = springenVideo;
-                    MovieCut.Controls.MainView.UpdateTimeline(springenVideo);
+                    var durationAfterTrim = durationBeforeTrim - MovieCut.Controls.MainView.SelectedDuration.TotalSeconds;
+                    C.DurationAfterTrim = durationAfterTrim;
+                    MovieCut.Controls.MainView.UpdateTimeline(durationAfterTrim);
 
                     var size = MovieCut.Controls.MainView.TimelineCanvas.RenderSize;
-                    C.SecondsGapAfterEditing = size.Width / springenVideo;
+                    C.SecondsGapAfterEditing = size.Width / durationAfterTrim;
 
-                    var beginPositionTwo = MovieCut.Controls.MainView.StartPosition.TotalSeconds;
-                    var endPositionTwo = MovieCut.Controls.MainView.EndPosition.TotalSeconds;
+                    var trimStartSeconds = MovieCut.Controls.MainView.StartPosition.TotalSeconds;
+                    var trimEndSeconds = MovieCut.Controls.MainView.EndPosition.TotalSeconds;
                     
                     // Trimmed ranges are keyed by their start second in the source. Add throws on
                     // a start that already exists; that exception goes to the catch below.
-                    C.ActualTrimSeconds.Add(beginPositionTwo, endPositionTwo);
+                    C.ActualTrimSeconds.Add(trimStartSeconds, trimEndSeconds);
                     
                 }
 
                 else if (C.IsTrim)
                 {
-                    double springenVideo=0;
+                    double durationAfterTrim=0;
 
                     // A repeated trim subtracts from whichever length the previous operation
                     // produced. If _lastUsedOperation is neither "trim" nor "cutout",
-                    // springenVideo stays 0.
+                    // durationAfterTrim stays 0.
                     if (C._lastUsedOperation.Equals("trim"))
                     {
-                        springenVideo = C.DurationAfterTrim - MovieCut.Controls.MainView.SelectedDuration.TotalSeconds;
+                        durationAfterTrim = C.DurationAfterTrim - MovieCut.Controls.MainView.SelectedDuration.TotalSeconds;
                     }
                     else if (C._lastUsedOperation.Equals("cutout"))
                     {
-                        springenVideo = C.CutoutDuration - MovieCut.Controls.MainView.SelectedDuration.TotalSeconds;    
+                        durationAfterTrim = C.CutoutDuration - MovieCut.Controls.MainView.SelectedDuration.TotalSeconds;    
                     }
                     
-                    C.DurationAfterTrim = springenVideo;
-                    MovieCut.Controls.MainView.UpdateTimeline(springenVideo);
+                    C.DurationAfterTrim = durationAfterTrim;
+                    MovieCut.Controls.MainView.UpdateTimeline(durationAfterTrim);
 
                     var size = MovieCut.Controls.MainView.TimelineCanvas.RenderSize;
-                    C.SecondsGapAfterEditing = size.Width/springenVideo;
+                    C.SecondsGapAfterEditing = size.Width/durationAfterTrim;
 
-                    var beginPositionTwo = MovieCut.Controls.MainView.StartPosition.TotalSeconds;
-                    var endPositionTwo = MovieCut.Controls.MainView.EndPosition.TotalSeconds;
+                    var trimStartSeconds = MovieCut.Controls.MainView.StartPosition.TotalSeconds;
+                    var trimEndSeconds = MovieCut.Controls.MainView.EndPosition.TotalSeconds;
                     
                     // A repeated start second replaces that range's end instead of adding a second
                     // entry.
-                    if (C.ActualTrimSeconds.ContainsKey(beginPositionTwo))
+                    if (C.ActualTrimSeconds.ContainsKey(trimStartSeconds))
                     {
-                        C.ActualTrimSeconds[beginPositionTwo] = endPositionTwo;
+                        C.ActualTrimSeconds[trimStartSeconds] = trimEndSeconds;
                     }
                     else
                     {
-                        C.ActualTrimSeconds.Add(beginPositionTwo, endPositionTwo);
+                        C.ActualTrimSeconds.Add(trimStartSeconds, trimEndSeconds);
                     }
                 }
 
@@ -2864,11 +2809,10 @@ namespace MovieCut.ViewModel
                     var fileInfo = new FileInfo(dlg.FileName);
                     var dir = fileInfo.DirectoryName;
                     var name = Path.GetFileNameWithoutExtension(dlg.FileName);
-                    var openItAfterWards = dir;
 
                     // False selects saving to a file. The chosen folder and the name without its
                     // extension are passed on.
-                    MainHandler.ExecuteFunctions(false, openItAfterWards, name);
+                    MainHandler.ExecuteFunctions(false, dir, name);
                 }
             }
             catch (Exception ex)
@@ -3005,7 +2949,6 @@ namespace MovieCut.ViewModel
                     var result = dlg.ShowDialog();
 
 
-                    var filename = dlg.SafeFileName;
                     path = dlg.FileName;
 
                     if (result == DialogResult.OK)
@@ -3078,14 +3021,13 @@ namespace MovieCut.ViewModel
                             double oldSecond = 0;
                             // This is the same chain walk as in Stop. Ranges 0 to 5 and 5 to 9 put
                             // the rewind point at 9 s of the source, given as 9 / duration.
-                            foreach (double d in C.ActualTrimSeconds.Keys)
+                            foreach (double trimStart in C.ActualTrimSeconds.Keys)
                             {
-                                var other = (double)d;
-                                if (oldSecond == other)
+                                if (oldSecond == trimStart)
                                 {
-                                    MainHandler.VlcMovieCutter.GetVideoPlayer().Position = (float)(C.ActualTrimSeconds[other] /
+                                    MainHandler.VlcMovieCutter.GetVideoPlayer().Position = (float)(C.ActualTrimSeconds[trimStart] /
                                                                                     MovieCut.Controls.MainView.realVideoDuration);
-                                    oldSecond = C.ActualTrimSeconds[(double)d];
+                                    oldSecond = C.ActualTrimSeconds[trimStart];
                                 }
                             }
                             MainHandler.VlcMovieCutter.GetVideoPlayer().Position = (float)(oldSecond /
