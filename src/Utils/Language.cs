@@ -1842,8 +1842,7 @@ namespace MovieCut.Utils
                 // Under English this is "ManualName_en". Any failure, including a missing setting,
                 // yields String.Empty, which HasManual reads as no manual.
                 String settingName = "ManualName_" + GetLanguageShortLettersLowercase();
-                String result = (string)typeof(MovieCut.Properties.Settings).GetProperty(settingName).GetValue(C.S, null);
-                return result;
+                return (string)typeof(MovieCut.Properties.Settings).GetProperty(settingName).GetValue(C.S, null);
             }
             catch (Exception)
             {
@@ -2056,7 +2055,7 @@ namespace MovieCut.Utils
                             // The English file always receives the DefaultValue text, not the
                             // loaded value. Running this under German therefore still writes
                             // English defaults into default.lang.
-                            englishAttributeEntries.Add(item, (String)((DefaultValueAttribute)defaultValueAttributes[0]).Value);
+                            englishAttributeEntries.Add(item, defaultValue);
                         }
                         if (germanValueAttributes.Length == 1)
                         {
@@ -2081,9 +2080,9 @@ namespace MovieCut.Utils
 
         private void writeAttributeValuesToLangFiles(Dictionary<String, String> EnglishAttributeEntries, Dictionary<String, String> GermanAttributeEntries)
         {
-            // Path.Combine with a single element returns that element unchanged. The result
-            // depends on the process's current directory, not on where the executable lies.
-            String langDefaultFile = Path.Combine(new String[] { Directory.GetCurrentDirectory() + "\\lang\\default.lang" });
+            // The path depends on the process's current directory, not on where the executable
+            // lies.
+            String langDefaultFile = Directory.GetCurrentDirectory() + "\\lang\\default.lang";
             // Nothing is written for a language whose dictionary is empty or whose source file is
             // missing, and no error is raised in either case.
             if (EnglishAttributeEntries.Count > 0 && File.Exists(langDefaultFile))
@@ -2116,15 +2115,14 @@ namespace MovieCut.Utils
                 // <project>\bin\Debug, the file is read from <project>\bin\Debug\lang\default.lang
                 // and written to <project>\default.lang, two levels up. Run from any other
                 // directory, the file lands two levels above that directory instead.
-                String outDir = "../../default.lang";
-                AbFlexTrans.AbFlexTrans.WriteToFile(defaultInfo, outDir);
+                String defaultOutFile = "../../default.lang";
+                AbFlexTrans.AbFlexTrans.WriteToFile(defaultInfo, defaultOutFile);
             }
 
-            String langGermanFile = Path.Combine(new String[] { Directory.GetCurrentDirectory() + "\\lang\\de.lang" });
+            String langGermanFile = Directory.GetCurrentDirectory() + "\\lang\\de.lang";
             if (GermanAttributeEntries.Count > 0 && File.Exists(langGermanFile))
             {
-                String dir2 = Directory.GetCurrentDirectory() + "\\lang\\de.lang";
-                LanguageInfo germanInfo = AbFlexTrans.AbFlexTrans.LoadFromFile(dir2);
+                LanguageInfo germanInfo = AbFlexTrans.AbFlexTrans.LoadFromFile(langGermanFile);
                 foreach (KeyValuePair<String, String> entry in GermanAttributeEntries)
                 {
                     // Same merge rule as for English: "immutable" and "nochange" keys keep their
@@ -2144,8 +2142,8 @@ namespace MovieCut.Utils
                 }
                 // Same rule as for the English file: the file is read from lang\de.lang under the
                 // current directory and written two levels above the current directory.
-                String outDir2 = "../../de.lang";
-                AbFlexTrans.AbFlexTrans.WriteToFile(germanInfo, outDir2);
+                String germanOutFile = "../../de.lang";
+                AbFlexTrans.AbFlexTrans.WriteToFile(germanInfo, germanOutFile);
             }
         }
     }

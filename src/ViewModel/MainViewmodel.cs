@@ -694,13 +694,13 @@ namespace MovieCut.ViewModel
                         //Reset
                         Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, (ThreadStart)delegate
                         {
-                            MovieCut.Controls.MainView.RuntimeView.Text = TimeSpan.FromSeconds(0).ToString("g");
+                            MovieCut.Controls.MainView.RuntimeView.Text = TimeSpan.Zero.ToString("g");
                         });
 
 
                         MovieCut.Controls.MainView.StartFrame.Visibility = Visibility.Visible;
-                        MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromSeconds(0).ToString("g");
-                        MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromSeconds(0).ToString("g");
+                        MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.Zero.ToString("g");
+                        MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.Zero.ToString("g");
 
                         if (!C.IsTrim && !C.IsCutOut && !C.IsCombined)
                         {
@@ -2258,10 +2258,10 @@ namespace MovieCut.ViewModel
 
                 Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, (ThreadStart)delegate
                 {
-                    MovieCut.Controls.MainView.RuntimeView.Text = TimeSpan.FromSeconds(0).ToString("g");
+                    MovieCut.Controls.MainView.RuntimeView.Text = TimeSpan.Zero.ToString("g");
                 });
-                MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromSeconds(0).ToString("g");
-                MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromSeconds(0).ToString("g");
+                MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.Zero.ToString("g");
+                MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.Zero.ToString("g");
                 MovieCut.Controls.MainView.SelectedRangeCanvas.Width = 0;
 
                 MovieCut.Controls.MainView.Indicator.X1 = 0;
@@ -2307,7 +2307,7 @@ namespace MovieCut.ViewModel
         private bool CanExecuteCutout(object o)
         {
             // Cut-out needs a non-empty selection and a paused player.
-            return !C.IsWorking && MovieCut.Controls.MainView.SelectedRangeCanvas.Width != 0 && !MovieCut.Controls.MainView.SelectedDuration.Equals(TimeSpan.FromSeconds(0)) && !MainHandler.VlcMovieCutter.GetVideoPlayer().IsPlaying;
+            return !C.IsWorking && MovieCut.Controls.MainView.SelectedRangeCanvas.Width != 0 && !MovieCut.Controls.MainView.SelectedDuration.Equals(TimeSpan.Zero) && !MainHandler.VlcMovieCutter.GetVideoPlayer().IsPlaying;
         }
 
 
@@ -2404,7 +2404,7 @@ namespace MovieCut.ViewModel
                     // removes it and restores the Add caption and icon.
                     if (!C.IsImageOverlaySet)
                     {
-                        var win = new ImageOverlayWindow(ref senderButton);
+                        var win = new ImageOverlayWindow(senderButton);
 
                         win.ShowDialog();
                     }
@@ -2617,11 +2617,11 @@ namespace MovieCut.ViewModel
                 
                 Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, (ThreadStart)delegate
                 {
-                    MovieCut.Controls.MainView.RuntimeView.Text = TimeSpan.FromSeconds(0).ToString("g");
+                    MovieCut.Controls.MainView.RuntimeView.Text = TimeSpan.Zero.ToString("g");
                 });
 
-                MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromSeconds(0).ToString("g");
-                MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromSeconds(0).ToString("g");
+                MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.Zero.ToString("g");
+                MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.Zero.ToString("g");
                 MovieCut.Controls.MainView.SelectedRangeCanvas.Width = 0;
 
                 MovieCut.Controls.MainView.Indicator.X1 = 0;
@@ -2668,7 +2668,7 @@ namespace MovieCut.ViewModel
         private bool CanExecuteTrim(object o)
         {
             // Trim has the same preconditions as cut-out.
-            return !C.IsWorking && !MovieCut.Controls.MainView.SelectedDuration.Equals(TimeSpan.FromSeconds(0)) && MovieCut.Controls.MainView.SelectedRangeCanvas.Width != 0 && !MainHandler.VlcMovieCutter.GetVideoPlayer().IsPlaying;
+            return !C.IsWorking && !MovieCut.Controls.MainView.SelectedDuration.Equals(TimeSpan.Zero) && MovieCut.Controls.MainView.SelectedRangeCanvas.Width != 0 && !MainHandler.VlcMovieCutter.GetVideoPlayer().IsPlaying;
         }
 
         public ICommand ExtractCommand
@@ -3068,13 +3068,13 @@ namespace MovieCut.ViewModel
                         MovieCut.Controls.MainView._shutOff = true;
                     }
 
-                    MovieCut.Controls.MainView.RuntimeView.Text = TimeSpan.FromSeconds(0).ToString("g");
+                    MovieCut.Controls.MainView.RuntimeView.Text = TimeSpan.Zero.ToString("g");
 
                     MovieCut.Controls.MainView.StartFrame.Visibility = Visibility.Visible;
 
 
-                    MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.FromSeconds(0).ToString("g");
-                    MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.FromSeconds(0).ToString("g");
+                    MovieCut.Controls.MainView.IndicatorBeginTime.Text = TimeSpan.Zero.ToString("g");
+                    MovieCut.Controls.MainView.IndicatorEndTime.Text = TimeSpan.Zero.ToString("g");
                 }
                 )), null);
 

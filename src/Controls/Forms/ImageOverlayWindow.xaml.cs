@@ -28,11 +28,11 @@ namespace MovieCut.Controls.Forms
         /// Previous overlay settings from C are shown only when C.IsImageOverlaySet; otherwise the
         /// path text and all panels keep their XAML defaults.
         /// </summary>
-        public ImageOverlayWindow(ref Button overlayBtn)
+        public ImageOverlayWindow(Button overlayBtn)
         {
 
             InitializeComponent();
-            Owner = MainWindow.Handle as Window;
+            Owner = MainWindow.Handle;
             Handle = this;
             OverlayButton = overlayBtn;
             // The pick starts from the confirmed overlay, so an image picked in a cancelled window
@@ -40,9 +40,8 @@ namespace MovieCut.Controls.Forms
             OverlayViewmodel.SelectedImagePath = C.IsImageOverlaySet ? C.OverlayImagePath : null;
             if (C.IsImageOverlaySet)
             {
-                // The whitespace test already rejects null and empty, so a path of only spaces
-                // leaves the text block as it was.
-                if (!string.IsNullOrEmpty(C.OverlayImagePath) && !string.IsNullOrWhiteSpace(C.OverlayImagePath))
+                // A path that is empty or only spaces leaves the text block as it was.
+                if (!string.IsNullOrWhiteSpace(C.OverlayImagePath))
                 {
                     OverlayImagePathTextBlock.Text = C.OverlayImagePath;
                 }

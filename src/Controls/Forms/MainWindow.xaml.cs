@@ -147,9 +147,6 @@ namespace MovieCut.Controls.Forms
 
         void OnChangeWindowState_StateChanged(object sender, EventArgs e)
         {
-
-            Window win = sender as Window;
-
         }
 
 
@@ -231,7 +228,7 @@ namespace MovieCut.Controls.Forms
         {
             try
             {
-                if (C.Instance.UndoButtonEnabled == true && C.HasAddedVideo == true)
+                if (C.Instance.UndoButtonEnabled && C.HasAddedVideo)
                 {
 
                     MessageBoxResult result = System.Windows.MessageBox.Show(MovieCut.Utils.Language.Instance.CloseWithoutExecuting, MovieCut.Utils.Language.Instance.CloseWithoutExecutingHint, MessageBoxButton.YesNo);
@@ -331,7 +328,7 @@ namespace MovieCut.Controls.Forms
             // install day.
             bool firstInstalledToday = firstInstalledDatetime.Date == DateTime.Now.Date;
 
-            if (firstInstalledToday && C.Instance.NeverShowTutorial == false && C.Instance.IsFirstTimeInstalled == true)
+            if (firstInstalledToday && !C.Instance.NeverShowTutorial && C.Instance.IsFirstTimeInstalled)
             {
                 // The flag is cleared before the dialog opens, so the tutorial shows at most once.
                 C.Instance.IsFirstTimeInstalled = false;
@@ -606,7 +603,7 @@ namespace MovieCut.Controls.Forms
                 else
                 {
                     // The Videos folder is created if it is missing, before its path is stored.
-                    if (new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.MyVideos)).Exists != true)
+                    if (!new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.MyVideos)).Exists)
                     {
                         new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.MyVideos)).Create();
                     }

@@ -26,7 +26,7 @@ namespace MovieCut.Controls.Forms {
 
         public ProcessEndWindow(string processedFilepath = null) {
             InitializeComponent();
-            Owner = (Window) MainWindow.Handle;
+            Owner = MainWindow.Handle;
             // Latest instance wins; the handlers close and drag through Handle, not this.
             Handle = this;
             _processedFilepath = processedFilepath;

@@ -129,8 +129,8 @@ namespace MovieCut.Controls.Forms
                 C._canExecuteFunctions = false;
                 C.Instance.UndoButtonEnabled = true;
                 C.Instance.ChangePending = true;
-                MainView.IndicatorBeginTime.Text = TimeSpan.FromSeconds(0).ToString("g");
-                MainView.IndicatorEndTime.Text = TimeSpan.FromSeconds(0).ToString("g");
+                MainView.IndicatorBeginTime.Text = TimeSpan.Zero.ToString("g");
+                MainView.IndicatorEndTime.Text = TimeSpan.Zero.ToString("g");
             }
             catch (Exception e)
             {
