@@ -106,8 +106,8 @@ namespace MovieCut.Controls
             try
             {
                 var player = MainHandler.VlcMovieCutter.GetVideoPlayer();
-                double gap = PixelsPerSecond;
-                double played = Indicator.X1 / gap;
+                double pixelsPerSecond = PixelsPerSecond;
+                double played = Indicator.X1 / pixelsPerSecond;
                 RuntimeView.Text = TimeSpan.FromSeconds(Math.Round(played)).ToString("g");
                 if (player.IsPlaying && (C.Instance.FadeinEnabled || C.Instance.FadeoutEnabled))
                 {
@@ -120,7 +120,7 @@ namespace MovieCut.Controls
                     double toEnd = MainHandler.FadeSeconds;
                     if (C.Instance.FadeoutEnabled)
                     {
-                        toEnd = Timeline.ActualWidth / gap - played;
+                        toEnd = Timeline.ActualWidth / pixelsPerSecond - played;
                     }
                     double share = Math.Max(0, Math.Min(1, Math.Min(fromStart, toEnd) / MainHandler.FadeSeconds));
                     player.Adjust.Brightness = (float)(share * MainViewmodel.Instance.BrightnessValue);
